@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace com.norvevik.ui.scene
+{
+    public class RootScene : BaseScene
+    {
+    }
+}
