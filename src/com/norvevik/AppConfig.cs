@@ -216,7 +216,7 @@ namespace com.norvevik
                     Debug.Log("load PublishConfig.json error path:" + jsonFile);
                 }
 
-                LastLoginVersion = DataUtil.Get("lastLoginVersion");
+                LastLoginVersion = DataUtil.Get("lastLoginVersion", null);
 
                 Debug.Log("AppConfig ===> Name:" + Name);
                 Debug.Log("AppConfig ===> RootVersion:" + RootVersion);

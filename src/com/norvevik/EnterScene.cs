@@ -12,7 +12,6 @@ using com.norvevik.ui.entity;
 using com.norvevik.comm;
 using com.norvevik.comm.net;
 using com.norvevik.util;
-using com.norvevik.log;
 using com.norvevik.luacore;
 
 namespace com.norvevik
@@ -292,7 +291,7 @@ namespace com.norvevik
             {
                 AppConfig.SetVersion(updater.GetLocalVersion());
             }
-            if (code == UpdateCode.OK && updater != null)
+            if (code == UpdateCode.SUCCESS && updater != null)
             {
                 if (mode == UpdateMode.DIALOG)
                 {

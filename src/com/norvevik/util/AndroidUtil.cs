@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using com.norvevik.comm.runtime;
 
 namespace com.norvevik.util
 {

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine.Events;
-using com.norvevik.comm.runtime;
 using com.norvevik.comm.assets;
 
 using com.norvevik.ui.entity;

@@ -1,6 +1,5 @@
 using com.norvevik.comm;
 using StringBuilder = System.Text.StringBuilder;
-using com.norvevik.core.log;
 
 namespace com.norvevik.util
 {

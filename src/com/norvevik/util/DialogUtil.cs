@@ -2,7 +2,6 @@ using UnityEngine;
 using com.norvevik.ui.entity;
 using System.Collections.Generic;
 using StringBuilder = System.Text.StringBuilder;
-using com.norvevik.core.log;
 
 namespace com.norvevik.util
 {

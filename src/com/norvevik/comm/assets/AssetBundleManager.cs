@@ -1,7 +1,6 @@
 using System.Collections;
 using System.IO;
 using UnityEngine;
-using com.norvevik.comm.constant;
 using System.Collections.Generic;
 using com.norvevik.comm.assets;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Experimental.Director;
 using UnityEngine.Events;
 
 namespace com.norvevik.ui.entity

@@ -9,7 +9,7 @@ namespace com.norvevik.ui.entity
 		/** 弹窗显示完成  */
 		void OnDialogShowed ();
 		/** 弹窗关闭  
-		 *  返回false，表示弹窗不主动关闭
+		 *  返回true，表示下一个弹窗已在此显示，弹窗不关闭；返回false，弹窗隐藏
 		 */
 		bool OnDialogHided ();
 	}
