@@ -126,7 +126,7 @@ namespace com.norvevik.comm.assets {
 						}else if(name.EndsWith(".anim")){
 							assets.Type = AssetsType.Animation;
 							animationInfo.Add(name, assets);
-						}else if(name.EndsWith(".contorller")){
+						}else if(name.EndsWith(".controller")){
 							assets.Type = AssetsType.Animator;
 							animatorInfo.Add(name, assets);
 						}else{
@@ -520,7 +520,7 @@ namespace com.norvevik.comm.assets {
 		}
 		
 		/// <summary>
-		/// Removes one user from the bundle and one from each known dependency, matching what
+		/// Removes one user from the bundle and one from each known loaded dependency, matching what
 		/// LoadScene adds. Nothing is unloaded here.
 		/// </summary>
 		public void ReleaseBundle(Bundler bundler, bool all=true){
@@ -532,7 +532,7 @@ namespace com.norvevik.comm.assets {
 			foreach(var depend in depends){
 				if(bundleInfo.ContainsKey(depend)){
 					var bundle = bundleInfo[depend];
-					if(bundler.State != AssetsState.UNEXISTS && bundler.Bundle != null){
+					if(bundle.State != AssetsState.UNEXISTS && bundle.Bundle != null){
 						bundle.reference--;
 					}
 				}

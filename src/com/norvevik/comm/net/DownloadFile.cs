@@ -65,7 +65,20 @@ namespace com.norvevik.comm.net
                 //下载的文件大小
                 long curLenth = fs.Length;
                 //文件总大小
-                long totalLenth = fileSize == -1 ? GetLength(m_url) : fileSize;
+                long totalLenth;
+                try
+                {
+                    totalLenth = fileSize == -1 ? GetLength(m_url) : fileSize;
+                }
+                catch (System.Exception e)
+                {
+                    // A failed size request ends the download with Error set.
+                    fs.Close();
+                    fs.Dispose();
+                    Error = e.ToString();
+                    IsDown = true;
+                    return;
+                }
                 // A file already as long as the total counts as complete, and no request is made.
                 if (curLenth < totalLenth)
                 {

@@ -110,6 +110,7 @@ namespace com.norvevik.comm.net
             {
                 if (_packLen == -1)
                 {
+                    if (inputStream.Length < 2) break;//长度还没读全
                     inputStream.Seek(0, SeekOrigin.Begin);
                     _packLen = IPAddress.NetworkToHostOrder(reader.ReadInt16());
                 }
@@ -410,6 +411,7 @@ namespace com.norvevik.comm.net
                     }
                 }
                 tcp = null;
+                IsConnected = false;
                 OnClosed();
             }
         }

@@ -1,0 +1,271 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Security.Cryptography;
+using System.Text;
+using com.norvevik;
+using com.norvevik.comm;
+using com.norvevik.ui.entity;
+using com.norvevik.util;
+using LuaInterface;
+using UnityEngine;
+using UpdateServer;
+using Xunit;
+
+namespace Norvevik.Tests
+{
+    /// <summary>The boot scene (EnterScene) from config to Lua, with its dialogs, loading overlay and toasts.</summary>
+    public class BootTests : IDisposable
+    {
+        const string Packaged = "1.1.0.2017060301", Hot = "1.1.0.2017060302";
+        const string HotMain = "function Main(l) MAIN_RAN = true; VARIANT = 'hot' end";
+        FileServer srv;
+        string srvDir;
+
+        public void Dispose()
+        {
+            if (srv != null) srv.Stop();
+        }
+
+        /// <summary>A fresh host with the repo's StreamingAssets, their URLs pointing at port, the boot scene built.</summary>
+        static BootScene NewBoot(int port)
+        {
+            TestEnv.Reset(true);
+            foreach (string f in new[] { "PublishConfig.json", "project.manifest" })
+            {
+                string p = Path.Combine(TestEnv.Streaming, f);
+                File.WriteAllText(p, File.ReadAllText(p).Replace("127.0.0.1:8090", "127.0.0.1:" + port));
+            }
+            Updater.stopDownload = false;
+            return BootScene.Build();
+        }
+
+        /// <summary>The boot scene's utils on their nodes, without the boot itself.</summary>
+        static BootScene UiScene()
+        {
+            TestEnv.Reset();
+            BootScene s = BootScene.Build();
+            s.Enter.enabled = false;
+            DialogUtil.SetDialogNode(s.Root.transform);
+            LoadingUtil.SetLoadingNode(s.Root.transform);
+            ToastUtil.SetToastNode(s.Root.transform);
+            return s;
+        }
+
+        void StartServer()
+        {
+            srvDir = Path.Combine(Path.GetTempPath(), "norvevik-tests", "srv" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(srvDir);
+            srv = FileServer.Start(srvDir, 0);
+        }
+
+        void Put(string path, string text)
+        {
+            TestEnv.Write(Path.Combine(srvDir, path), text.Replace("PORT", srv.Port.ToString()));
+        }
+
+        static string Manifest(string version, string assets)
+        {
+            return "{\"version\":\"" + version + "\",\"packageUrl\":\"http://127.0.0.1:PORT/android_1/files\"," +
+                "\"remoteVersionUrl\":\"http://127.0.0.1:PORT/android_1/checkupdate.json\"," +
+                "\"remoteManifestUrl\":\"http://127.0.0.1:PORT/android_1/project.manifest\",\"assets\":{" + assets + "}}";
+        }
+
+        void OfferHotUpdate(int updateMode)
+        {
+            Put("android_1/checkupdate.json", "{\"version\":\"" + Hot + "\",\"updateMode\":" + updateMode +
+                ",\"cancelMode\":2,\"updateFlag\":true,\"message\":\"new content\"}");
+            string md5 = Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(HotMain))).ToLowerInvariant();
+            Put("android_1/project.manifest", Manifest(Hot, "\"Lua/main.lua\":\"" + md5 + "\""));
+            Put("android_1/files/Lua/main.lua", HotMain);
+        }
+
+        void OfferApk(string file)
+        {
+            Put("download/checkapk.json", "{\"update\":true,\"url\":\"http://127.0.0.1:PORT/apk/" + file + "\",\"version\":\"1.2.0\"}");
+        }
+
+        static object Lua(string name)
+        {
+            return LuaClient.GetMainState()[name];
+        }
+
+        static string Ext(string path)
+        {
+            return Path.Combine(FileUtil.GetExternalPath(), path);
+        }
+
+        [Fact]
+        public void BootReachesMainWhenBothChecksFail()
+        {
+            BootScene s = NewBoot(TestEnv.FreePort());
+            TestEnv.RunUntil(BootScene.MainRan);
+            Assert.NotNull(s.Enter.mLogo.overrideSprite);            // the configured logo was shown
+            Assert.Equal(0f, s.Enter.mLogo.color.a);                  // and faded out
+            Assert.False(DialogUtil.GetDialogActive());
+            Assert.Equal(Packaged, DataUtil.Get("lastLoginVersion", null));
+        }
+
+        [Fact]
+        public void ForcedHotUpdateIsAppliedBeforeMain()
+        {
+            StartServer();
+            OfferHotUpdate(3);
+            BootScene s = NewBoot(srv.Port);
+            TestEnv.RunUntil(BootScene.MainRan, 6000);
+            Assert.Equal("hot", Lua("VARIANT"));
+            Assert.Equal(Hot, AppConfig.FullVersion);
+            Assert.Equal(Hot, DataUtil.Get("lastLoginVersion", null));
+            Assert.True(s.Enter.mLoadingSlider.gameObject.activeSelf);
+            Assert.Equal(1f, s.Enter.mLoadingSlider.value);
+        }
+
+        [Fact]
+        public void DialogHotUpdateWaitsForThePositiveButton()
+        {
+            StartServer();
+            OfferHotUpdate(4);
+            BootScene s = NewBoot(srv.Port);
+            TestEnv.RunUntil(DialogUtil.GetDialogActive);
+            Assert.Equal("new content", s.Dialog.context.text);
+            EngineHost.RunFrames(30);
+            Assert.False(BootScene.MainRan());
+            s.Dialog.positive.onClick.Invoke();
+            TestEnv.RunUntil(BootScene.MainRan, 6000);
+            Assert.Equal("hot", Lua("VARIANT"));
+            Assert.False(DialogUtil.GetDialogActive());
+        }
+
+        [Fact]
+        public void DeclinedApkGoesOnToHotUpdateAndIsNotOfferedAgainSoon()
+        {
+            StartServer();
+            OfferApk("game.apk");
+            BootScene s = NewBoot(srv.Port);
+            DataUtil.Set("newApkVersion", "");
+            TestEnv.RunUntil(DialogUtil.GetDialogActive);
+            Assert.Equal("发现新版本，是否要更新？", s.Dialog.context.text);
+            s.Dialog.negative.onClick.Invoke();
+            TestEnv.RunUntil(BootScene.MainRan);
+            Assert.Contains(srv.Requests, r => r.Contains("/android_1/checkupdate.json"));
+            DateTime now = DateTime.Now;
+            Assert.Equal("1.2.0", DataUtil.Get("newApkVersion", null));
+            Assert.Equal(now.Year * 1000 + now.DayOfYear, DataUtil.Get("newApkCancelInstallTime", 0));
+
+            // The next start, the same APK offered: no dialog waits, the boot reaches Main.
+            NewBoot(srv.Port);
+            TestEnv.RunUntil(BootScene.MainRan);
+        }
+
+        [Fact]
+        public void FailedApkDownloadToastsAndGoesOn()
+        {
+            StartServer();
+            OfferApk("missing.apk");
+            BootScene s = NewBoot(srv.Port);
+            DataUtil.Set("newApkVersion", "");
+            TestEnv.RunUntil(DialogUtil.GetDialogActive);
+            s.Dialog.positive.onClick.Invoke();
+            TestEnv.RunUntil(BootScene.MainRan);
+            Assert.Equal("下载失败!", s.Toast.text.text);
+            Assert.Contains(srv.Requests, r => r.Contains("/android_1/checkupdate.json"));
+        }
+
+        static void WriteCaches(string version)
+        {
+            TestEnv.Write(Ext("version.manifest"), version);
+            TestEnv.Write(Ext("project.manifest"), Manifest(version, ""));
+            TestEnv.Write(Ext("Lua/main.lua"), HotMain);
+            TestEnv.Write(Ext("Android/ui.bundle"), "x");
+            TestEnv.Write(Ext("Apks/game.apk"), "x");
+        }
+
+        [Fact]
+        public void ChangedPackagedVersionClearsCachesButAHotUpdateStays()
+        {
+            int port = TestEnv.FreePort();
+            NewBoot(port);
+            WriteCaches("1.0.0.2017010101");                            // left by an older install
+            // AppConfig.Ready stays set in this process, so the next boot checks against the
+            // lastLoginVersion this one reads: that of a hot-updated install's last start.
+            DataUtil.Set("lastLoginVersion", Hot);
+            TestEnv.RunUntil(BootScene.MainRan);
+            Assert.Null(Lua("VARIANT"));                                // the packaged main.lua ran
+            foreach (string dir in new[] { "Lua", "Android", "Apks" })
+                Assert.False(Directory.Exists(Ext(dir)), dir);
+            Assert.False(File.Exists(Ext("project.manifest")));
+            Assert.Equal(Packaged, AppConfig.FullVersion);
+
+            NewBoot(port);
+            WriteCaches(Hot);                                           // a hot update of this package
+            TestEnv.RunUntil(BootScene.MainRan);
+            Assert.Equal("hot", Lua("VARIANT"));
+            Assert.Equal(Hot, AppConfig.FullVersion);
+        }
+
+        static DialogInfo Info(string title, List<string> clicks, string negative, bool enableClose)
+        {
+            DialogInfo i = new DialogInfo { title = title, context = title + "?", positive = "ok", negative = negative, enableClose = enableClose };
+            i.OnDialogPositiveClicked = () => clicks.Add(title + "+");
+            i.OnDialogNegativeClicked = () => clicks.Add(title + "-");
+            return i;
+        }
+
+        [Fact]
+        public void DialogsQueueNewestFirstAndRunTheClickedCallback()
+        {
+            BootScene s = UiScene();
+            List<string> clicks = new List<string>();
+            DialogUtil.Show(Info("A", clicks, "no", false));
+            DialogUtil.Show(Info("B", clicks, null, true));             // the newer one shows, A waits
+            Assert.Equal("B", s.Dialog.title.text);
+            Assert.False(s.Dialog.negative.gameObject.activeSelf);
+            Assert.True(s.Dialog.close.gameObject.activeSelf);
+            s.Dialog.positive.onClick.Invoke();
+            Assert.Equal("A", s.Dialog.title.text);                     // A comes back
+            Assert.True(DialogUtil.GetDialogActive());
+            Assert.True(s.Dialog.negative.gameObject.activeSelf);
+            Assert.False(s.Dialog.close.gameObject.activeSelf);
+            s.Dialog.negative.onClick.Invoke();
+            Assert.Equal(new[] { "B+", "A-" }, clicks);
+            Assert.False(DialogUtil.GetDialogActive());
+
+            DialogUtil.Show(Info("C", clicks, "no", false));
+            DialogUtil.Show(Info("D", clicks, "no", false));
+            DialogUtil.ClearDialogQueue();
+            Assert.True(DialogUtil.Close());
+            Assert.False(DialogUtil.GetDialogActive());                 // C was dropped
+        }
+
+        [Fact]
+        public void LoadingTimeoutFiresAndHideCancelsIt()
+        {
+            UiScene();
+            int fired = 0;
+            LoadingUtil.Show(1f, () => fired++);
+            Assert.True(LoadingUtil.IsShowed);
+            EngineHost.RunFrames(40);
+            Assert.Equal(1, fired);
+            Assert.False(LoadingUtil.IsShowed);
+
+            LoadingUtil.Show(1f, () => fired++);
+            LoadingUtil.Hide();
+            LoadingUtil.Show();
+            EngineHost.RunFrames(40);
+            Assert.Equal(1, fired);
+            Assert.True(LoadingUtil.IsShowed);
+        }
+
+        [Fact]
+        public void ToastShowsHidesAndShowsTheNext()
+        {
+            BootScene s = UiScene();
+            ToastUtil.Show("a");
+            ToastUtil.Show("b");
+            Assert.True(s.Toast.gameObject.activeSelf);
+            Assert.Equal("a", s.Toast.text.text);
+            TestEnv.RunUntil(() => s.Toast.text.text == "b", 200);
+            TestEnv.RunUntil(() => !s.Toast.gameObject.activeSelf, 200);
+        }
+    }
+}
