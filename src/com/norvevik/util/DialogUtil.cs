@@ -22,14 +22,17 @@ namespace com.norvevik.util
         }
 
         /// <summary>
-        /// Reuses a "dialog" child under the scene root or the current DialogNode before
-        /// instantiating the prefab, so switching scenes never creates a second dialog.
+        /// Reuses a "dialog" child under the scene root or the current DialogNode, else the previous
+        /// scene's dialog, before instantiating the prefab, so switching scenes never creates a
+        /// second dialog.
         /// </summary>
         void _Init(Transform trf)
         {
             Transform dN = trf.FindChild("dialog");
             if (dN == null)
                 dN = DialogNode.FindChild("dialog");
+            if (dN == null && mDialog != null)
+                dN = mDialog.transform;
             if (dN != null)
             {
                 dN.SetParent(DialogNode);

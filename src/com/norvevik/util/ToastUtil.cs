@@ -26,14 +26,16 @@ namespace com.norvevik.util
         }
 
         /// <summary>
-        /// Reuses a "toast" child under the scene root or the toast node before instantiating the
-        /// prefab.
+        /// Reuses a "toast" child under the scene root or the toast node, else the previous scene's
+        /// toast, before instantiating the prefab.
         /// </summary>
         void _Init(Transform trf)
         {
             Transform t = trf.FindChild("toast");
             if (t == null)
                 t = mToastNode.FindChild("toast");
+            if (t == null && mToast != null)
+                t = mToast.transform;
             GameObject go = (t != null) ? t.gameObject : GameObject.Instantiate(ToastPrefab) as GameObject;
             go.transform.SetParent(mToastNode);
             Toast toast = go.GetComponent<Toast>();

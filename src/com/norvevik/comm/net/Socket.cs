@@ -399,18 +399,19 @@ namespace com.norvevik.comm.net
 
         public void Close()
         {
-            if (tcp != null)
+            // The read thread closes too when the peer goes, so only one caller takes tcp.
+            System.Net.Sockets.TcpClient closing = System.Threading.Interlocked.Exchange(ref tcp, null);
+            if (closing != null)
             {
-                if (tcp.Connected)
+                if (closing.Connected)
                 {
                     UnityEngine.Debug.Log("close socket ... ...");
                     lock (lockWrite)
                     {
                         outStream.Dispose();
-                        tcp.Close();
+                        closing.Close();
                     }
                 }
-                tcp = null;
                 IsConnected = false;
                 OnClosed();
             }
