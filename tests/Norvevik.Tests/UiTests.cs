@@ -190,19 +190,21 @@ namespace Norvevik.Tests
         public void LoginScene_HandsItsRootToTheDialogBeforeLuaStart()
         {
             LuaState L = StartVM("function Main() end");
-            GameObject.Find("boot").AddComponent<DialogUtil>();
+            GameObject boot = GameObject.Find("boot");
+            boot.AddComponent<DialogUtil>();
+            GameObject dialog = new GameObject("dialog");
+            dialog.transform.SetParent(boot.transform);
+            dialog.AddComponent<Dialog>();
+            DialogUtil.SetDialogNode(boot.transform);      // the boot scene, as EnterScene does
             TestEnv.Write(TestEnv.Streaming + "/Lua/scene/LoginScene.lua", @"
                 local M = {}
                 function M:Start() DIALOG_IN_NODE = self.transform.root:Find('dialog_node/dialog') ~= nil end
                 return M");
 
-            // The new scene's root carries a dialog and an active dialog_node to hold it.
+            // The new scene's root has only an active dialog_node: the boot dialog moves there.
             GameObject root = new GameObject("login");
             Transform node = new GameObject("dialog_node").transform;
             node.SetParent(root.transform);
-            GameObject dialog = new GameObject("dialog");
-            dialog.transform.SetParent(root.transform);
-            dialog.AddComponent<Dialog>();
             GameObject scene = new GameObject("scene");
             scene.transform.SetParent(root.transform);
             scene.AddComponent<LoginScene>();
