@@ -6,9 +6,11 @@ using System.Text;
 using com.norvevik;
 using com.norvevik.comm;
 using com.norvevik.ui.entity;
+using com.norvevik.ui.view;
 using com.norvevik.util;
 using LuaInterface;
 using UnityEngine;
+using UnityEngine.UI;
 using UpdateServer;
 using Xunit;
 
@@ -266,6 +268,39 @@ namespace Norvevik.Tests
             Assert.Equal("a", s.Toast.text.text);
             TestEnv.RunUntil(() => s.Toast.text.text == "b", 200);
             TestEnv.RunUntil(() => !s.Toast.gameObject.activeSelf, 200);
+        }
+
+        [Fact]
+        public void UpdateNewApkViewDownloadsInstallsAndHidesOnCancelOrFailure()
+        {
+            BootScene s = UiScene();
+            StartServer();
+            TestEnv.Write(Path.Combine(srvDir, "apk/game.apk"), new string('a', 70000));
+            com.veltanix.qmyy.Instance = new com.veltanix.qmyy();
+            UpdateNewApkView view = ApkView("game.apk");
+            TestEnv.RunUntil(() => com.veltanix.qmyy.Instance.Calls.Count > 0, 600);
+            Assert.Equal(1f, view.mSlider.value);
+            Assert.Equal(70000, new FileInfo(Ext("Apks/game.apk")).Length);
+            Assert.Contains("InstallNewApk", com.veltanix.qmyy.Instance.Calls[0]);
+            EngineHost.Pause(true);
+            EngineHost.Pause(false);                 // back from the installer without installing
+            Assert.Equal("取消安装!", s.Toast.text.text);
+            TestEnv.RunUntil(() => !view.gameObject.activeSelf, 300);
+
+            view = ApkView("missing.apk");
+            TestEnv.RunUntil(() => s.Toast.text.text == "下载失败!", 600);
+            TestEnv.RunUntil(() => !view.gameObject.activeSelf, 300);
+        }
+
+        UpdateNewApkView ApkView(string file)
+        {
+            GameObject go = new GameObject("apk_view");
+            UpdateNewApkView view = go.AddComponent<UpdateNewApkView>();
+            view.mSlider = go.AddComponent<Slider>();
+            view.mText = go.AddComponent<Text>();
+            go.SendMessage("SetDownloadApkUrl", "http://127.0.0.1:" + srv.Port + "/apk/" + file);
+            go.SendMessage("SetDownloadApkVersion", "1.2.0");
+            return view;
         }
     }
 }
