@@ -243,7 +243,7 @@ namespace UnityEngine
             }
             if (mb.destroyed || mb.go == null || !mb.go.activeInHierarchy)
             {
-                Debug.LogError("Coroutine couldn't be started because the the game object '" + mb.name + "' is inactive!");
+                Debug.LogError("Coroutine couldn't be started on the inactive game object '" + mb.name + "'");
                 return null;
             }
             Coroutine c = new Coroutine(mb, routine, methodName);

@@ -202,42 +202,29 @@ namespace UnityEngine
         public static float Clamp01(float value) { return Clamp(value, 0f, 1f); }
         public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
 
+        /// <summary>
+        /// One frame (Time.deltaTime) of a critically damped spring pulling current towards target,
+        /// angular frequency w = 2 / smoothTime, solved exactly: with d = current - target and
+        /// velocity v, after t the offset is (d + (v + w d) t) e^(-w t) and the velocity
+        /// (v - w (v + w d) t) e^(-w t). It stops at the target (velocity 0) rather than pass it.
+        /// </summary>
         public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime)
         {
-            return SmoothDamp(current, target, ref currentVelocity, smoothTime, float.PositiveInfinity, Time.deltaTime);
-        }
-
-        public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed)
-        {
-            return SmoothDamp(current, target, ref currentVelocity, smoothTime, maxSpeed, Time.deltaTime);
-        }
-
-        /// <summary>
-        /// Critically damped spring towards target: omega = 2 / smoothTime, the decay e^(-omega*dt)
-        /// approximated by a cubic, the distance limited to maxSpeed * smoothTime, and no overshoot
-        /// past the target (it stops there, with zero velocity).
-        /// </summary>
-        public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
-        {
-            if (deltaTime <= 0f)
+            float t = Time.deltaTime;
+            if (t <= 0f)
                 return current;
-            smoothTime = Max(0.0001f, smoothTime);
-            float omega = 2f / smoothTime;
-            float k = omega * deltaTime;
-            float decay = 1f / (1f + k + 0.48f * k * k + 0.235f * k * k * k);
-            float limit = maxSpeed * smoothTime;
-            float offset = Clamp(current - target, -limit, limit);
-            float goal = current - offset;
-            float impulse = (currentVelocity + omega * offset) * deltaTime;
-            currentVelocity = (currentVelocity - omega * impulse) * decay;
-            float result = goal + (offset + impulse) * decay;
-            bool targetAhead = target > current;
-            if (targetAhead ? result > target : result < target)
+            float w = 2f / Max(0.0001f, smoothTime);
+            float d = current - target;
+            float e = (float)Math.Exp(-w * t);
+            float drive = (currentVelocity + w * d) * t;
+            float next = target + (d + drive) * e;
+            currentVelocity = (currentVelocity - w * drive) * e;
+            if ((d > 0f && next < target) || (d < 0f && next > target))
             {
-                result = target;
+                next = target;
                 currentVelocity = 0f;
             }
-            return result;
+            return next;
         }
     }
 }
