@@ -400,7 +400,7 @@ namespace com.norvevik.comm.net
         public void Close()
         {
             // The read thread closes too when the peer goes, so only one caller takes tcp.
-            System.Net.Sockets.TcpClient closing = System.Threading.Interlocked.Exchange(ref tcp, null);
+            TcpClient closing = System.Threading.Interlocked.Exchange(ref tcp, null);
             if (closing != null)
             {
                 if (closing.Connected)
