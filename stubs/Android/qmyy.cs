@@ -17,10 +17,8 @@ namespace com.veltanix
         public static qmyy Instance = new qmyy();
 
         public readonly List<string> Calls = new List<string>();
-        public readonly HashSet<string> GrantedPermissions = new HashSet<string>();
+        readonly HashSet<string> GrantedPermissions = new HashSet<string>();
         public string Clipboard;
-        public string ClipboardLabel;
-        public string WebViewUrl; // the page open in the web view, null when closed
 
         void Record(string method, params object[] args)
         {
@@ -51,8 +49,8 @@ namespace com.veltanix
         public bool CheckPermission(string permission) { Record("CheckPermission", permission); return GrantedPermissions.Contains(permission); }
         public void RequirePermission(string permission, int requestCode) { Record("RequirePermission", permission, requestCode); GrantedPermissions.Add(permission); }
         public void StartVibrator() { Record("StartVibrator"); }
-        public void CopyToClipboard(string text) { Record("CopyToClipboard", text); ClipboardLabel = null; Clipboard = text; }
-        public void CopyToClipboard(string label, string text) { Record("CopyToClipboard", label, text); ClipboardLabel = label; Clipboard = text; }
+        public void CopyToClipboard(string text) { Record("CopyToClipboard", text); Clipboard = text; }
+        public void CopyToClipboard(string label, string text) { Record("CopyToClipboard", label, text); Clipboard = text; }
         public void SendNotification(string ticker, string title, string message, int flag) { Record("SendNotification", ticker, title, message, flag); }
         public void BeforeExitApp() { Record("BeforeExitApp"); }
         public bool InstallNewApk(string path) { Record("InstallNewApk", path); return File.Exists(path); }
@@ -79,8 +77,8 @@ namespace com.veltanix
         public int ShareImageToWechatTimeline(string path, string title, string desc) { Record("ShareImageToWechatTimeline", path, title, desc); return 0; }
         public int ShareImageToWechatTimeline(string path, string title, string desc, string imgPath) { Record("ShareImageToWechatTimeline", path, title, desc, imgPath); return 0; }
         public int ShareImageToWechatTimeline(string path, string title, string desc, int imgId) { Record("ShareImageToWechatTimeline", path, title, desc, imgId); return 0; }
-        public void OpenWebViewByWeChat(string url) { Record("OpenWebViewByWeChat", url); WebViewUrl = url; }
-        public void CloseWebViewByWeChat() { Record("CloseWebViewByWeChat"); WebViewUrl = null; }
+        public void OpenWebViewByWeChat(string url) { Record("OpenWebViewByWeChat", url); }
+        public void CloseWebViewByWeChat() { Record("CloseWebViewByWeChat"); }
 
         // --- billing: recorded, never paid
         public void Charge(string orderId, string itemId, string itemName, string itemType, string amount, string uuid)

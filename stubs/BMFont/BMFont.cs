@@ -9,7 +9,7 @@ using Cyotek.Drawing.BitmapFont;
 
 public class BMGlyph
 {
-    public int index, x, y, width, height, offsetX, offsetY, advance;
+    public int index, x, y, width, height, offsetX, advance;
 }
 
 public class BMFont
@@ -30,6 +30,6 @@ public static class BMFontReader
         font.glyphs.Clear();
         foreach (Character c in parsed.Characters.Values.OrderBy(c => c.Char))
             font.glyphs.Add(new BMGlyph { index = c.Char, x = c.X, y = c.Y, width = c.Width, height = c.Height,
-                offsetX = c.XOffset, offsetY = c.YOffset, advance = c.XAdvance });
+                offsetX = c.XOffset, advance = c.XAdvance });
     }
 }

@@ -14,7 +14,6 @@ namespace LuaInterface
         public static LuaClient Instance { get; set; }
 
         protected LuaState luaState = null;
-        protected LuaFileUtils loader = null;
 
         public static LuaState GetMainState()
         {
@@ -24,10 +23,9 @@ namespace LuaInterface
         /// <summary>InitLoader, a new LuaState, OpenLibs, StartMain.</summary>
         public void Init()
         {
-            loader = InitLoader();
+            InitLoader();   // the new LuaFileUtils makes itself LuaFileUtils.Instance
             luaState = new LuaState();
             OpenLibs();
-            luaState.Start();
             StartMain();
         }
 

@@ -272,12 +272,6 @@ namespace LuaInterface
             set { if (!luaState.IsClosed) Tb[key] = LuaState.ToLua(value); }
         }
 
-        public object this[int key]
-        {
-            get { return luaState.IsClosed ? null : luaState.ToCS(Tb[(long)key], true); }
-            set { if (!luaState.IsClosed) Tb[(long)key] = LuaState.ToLua(value); }
-        }
-
         /// <summary>The function at t[name], or null when absent or not a function.</summary>
         public LuaFunction GetLuaFunction(string name)
         {

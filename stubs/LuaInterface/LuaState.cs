@@ -69,10 +69,7 @@ namespace LuaInterface
             setPath = (NLua.LuaFunction)((LuaFunction)r[1]).obj;
         }
 
-        /// <summary>Nothing to do: the VM is ready once constructed.</summary>
-        public void Start() { }
-
-        public bool IsClosed { get { return closed; } }
+        internal bool IsClosed { get { return closed; } }
 
         public void DoString(string chunk, string chunkName = "cs")
         {
@@ -107,7 +104,7 @@ namespace LuaInterface
             LuaFunction f = this[name] as LuaFunction;
             if (f == null && beLogMiss)
             {
-                UnityEngine.Debug.LogWarning("Lua function " + name + " not exists");
+                UnityEngine.Debug.LogWarning("GetFunction: no Lua function at " + name);
             }
             return f;
         }
@@ -162,7 +159,7 @@ namespace LuaInterface
             return (func.id, (object)self == null ? IntPtr.Zero : self.id, withSelf);
         }
 
-        /// <summary>Queues br for release at the next full collection (LuaGC/Collect) or when the state closes.</summary>
+        /// <summary>Queues br for release at the next full collection (LuaGC) or when the state closes.</summary>
         public void DelayDispose(LuaBaseRef br)
         {
             if ((object)br != null)
@@ -172,7 +169,7 @@ namespace LuaInterface
         }
 
         /// <summary>Releases the queued refs and forgets the cached delegates built on them.</summary>
-        public void Collect()
+        void Collect()
         {
             if (pendingDispose.Count == 0) return;
             List<LuaBaseRef> list = new List<LuaBaseRef>(pendingDispose);
@@ -199,11 +196,6 @@ namespace LuaInterface
             delegates.Clear();
             closed = true;
             lua.Dispose();
-        }
-
-        public void Close()
-        {
-            Dispose();
         }
 
         // ---- calls into Lua ----

@@ -2,7 +2,7 @@
 // JVM here). A "Java class" is the loaded C# class whose full name equals the Java class name (the
 // Android app's Java side is stood in for in stubs/Android). Fields and methods are reached by
 // reflection: a method is picked by name, argument count and argument types (as a JNI signature
-// would pick an overload) and by a return type that fits the call (void for Call/CallStatic, T for
+// would pick an overload) and by a return type that fits the call (void for Call, T for
 // Call<T>/CallStatic<T>). An unknown class, field or method throws AndroidJavaException, as JNI does;
 // an exception inside the called method comes back wrapped the same way. Results: primitives,
 // strings and arrays as they are; any other object wrapped in an AndroidJavaObject.
@@ -32,7 +32,6 @@ namespace UnityEngine
 
         public void Call(string methodName, params object[] args) { Invoke(javaObject, methodName, typeof(void), args); }
         public ReturnType Call<ReturnType>(string methodName, params object[] args) { return Wrap<ReturnType>(Invoke(javaObject, methodName, typeof(ReturnType), args)); }
-        public void CallStatic(string methodName, params object[] args) { Invoke(null, methodName, typeof(void), args); }
         public ReturnType CallStatic<ReturnType>(string methodName, params object[] args) { return Wrap<ReturnType>(Invoke(null, methodName, typeof(ReturnType), args)); }
 
         public FieldType GetStatic<FieldType>(string fieldName)

@@ -22,7 +22,7 @@ namespace UnityEngine
 {
     public class AssetBundle : Object
     {
-        public const string Header = "StandInAssetBundle";   // NOT Unity API: the format's first line
+        private const string Header = "StandInAssetBundle";   // the format's first line
         private const string ManifestAsset = "assetbundlemanifest";
 
         private readonly List<string> _assets = new List<string>();

@@ -14,11 +14,6 @@ namespace UnityEngine
 
         public AudioClip clip { get; set; }
         public bool loop { get; set; }
-        public bool mute { get; set; }
-        public float volume { get; set; } = 1f;
-
-        /// <summary>NOT Unity API (stand-in, for tests): the clip last given to PlayOneShot.</summary>
-        public AudioClip lastOneShot { get; private set; }
 
         public bool isPlaying
         {
@@ -55,18 +50,10 @@ namespace UnityEngine
             _playing = false;
         }
 
-        public void UnPause()
-        {
-            if (!_paused) return;
-            _paused = false;
-            _playing = true;
-            _startTime = Time.time;
-        }
-
+        /// <summary>Nothing sounds, and a one-shot does not change isPlaying: only a null clip is reported.</summary>
         public void PlayOneShot(AudioClip clip)
         {
-            if (clip == null) { Debug.LogError("PlayOneShot was called with a null AudioClip."); return; }
-            lastOneShot = clip;
+            if (clip == null) Debug.LogError("PlayOneShot was given a null AudioClip");
         }
     }
 

@@ -28,23 +28,22 @@ namespace UnityEngine
 
     public enum TextureFormat { ARGB32 = 5, RGB24 = 3, RGBA32 = 4 }
 
-    /// <summary>A texture: size and format only; LoadImage decodes PNG/JPEG/BMP/TGA/GIF/PSD to get the size.</summary>
+    /// <summary>A texture: its size only; LoadImage decodes PNG/JPEG/BMP/TGA/GIF/PSD to get the size.</summary>
     public class Texture2D : Object
     {
         public int width { get; private set; }
         public int height { get; private set; }
-        public TextureFormat format { get; private set; }
 
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
 
+        /// <summary>The format and mipmap flag are not kept: nothing is rendered.</summary>
         public Texture2D(int width, int height, TextureFormat format, bool mipmap)
         {
             this.width = width;
             this.height = height;
-            this.format = format;
         }
 
-        /// <summary>Decodes the image; on success the texture takes its size (and RGBA32 format).
+        /// <summary>Decodes the image; on success the texture takes its size.
         /// Undecodable data returns false and leaves the texture as it was.</summary>
         public bool LoadImage(byte[] data)
         {
@@ -55,7 +54,6 @@ namespace UnityEngine
                 var img = StbImageSharp.ImageResult.FromMemory(data, StbImageSharp.ColorComponents.RedGreenBlueAlpha);
                 width = img.Width;
                 height = img.Height;
-                format = TextureFormat.RGBA32;
                 return true;
             }
             catch (Exception)
@@ -88,23 +86,15 @@ namespace UnityEngine
         public delegate void PCMReaderCallback(float[] data);
         public delegate void PCMSetPositionCallback(int position);
 
-        public int samples { get; private set; }
-        public int channels { get; private set; }
-        public int frequency { get; private set; }
+        private int samples, frequency;
 
         /// <summary>Seconds; 0 when the bytes were not a WAV file the stand-in could measure.</summary>
         public float length { get { return frequency > 0 ? (float)samples / frequency : 0f; } }
 
         private AudioClip() { }
 
-        /// <summary>Unity's factory: an empty clip of lengthSamples sample frames.</summary>
-        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
-        {
-            return new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
-        }
-
         /// <summary>NOT Unity API (stand-in, for WWW, Resources and tests): a clip made from a file's
-        /// bytes. A RIFF/WAVE header gives samples, channels and frequency; other formats (mp3, ogg)
+        /// bytes. A RIFF/WAVE header gives the sample frames and frequency; other formats (mp3, ogg)
         /// give a clip of unknown length (0).</summary>
         public static AudioClip FromBytes(string name, byte[] data)
         {
@@ -120,7 +110,6 @@ namespace UnityEngine
                 if (size < 0) break;
                 if (id == "fmt " && pos + 8 + 14 <= data.Length)
                 {
-                    clip.channels = BitConverter.ToInt16(data, pos + 10);
                     clip.frequency = BitConverter.ToInt32(data, pos + 12);
                     blockAlign = BitConverter.ToInt16(data, pos + 20);
                 }
@@ -138,7 +127,6 @@ namespace UnityEngine
     /// <summary>A font: holds the glyph table it is given.</summary>
     public class Font : Object
     {
-        public Font() { }
         public Font(string name) { this.name = name; }
 
         public CharacterInfo[] characterInfo { get; set; }

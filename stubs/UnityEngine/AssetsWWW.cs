@@ -25,12 +25,11 @@ namespace UnityEngine
 
         private readonly CancellationTokenSource _cancel = new CancellationTokenSource();
         private Result _result;          // null until done; written once by the loading task
-        private volatile float _progress;
         private string _text;
         private Texture2D _texture;
         private AudioClip _audioClip;
 
-        public string url { get; private set; }
+        private readonly string url;
 
         public WWW(string url) : this(url, (byte[])null) { }
 
@@ -74,7 +73,6 @@ namespace UnityEngine
                 r.error = e.Message;
             }
             if (r.bytes == null) r.bytes = new byte[0];
-            _progress = 1f;
             Volatile.Write(ref _result, r);
         }
 
@@ -113,27 +111,17 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Reads the stream to its end, updating progress when the length is known.</summary>
-        private async Task<byte[]> ReadAll(Stream stream, long length, CancellationToken token)
+        /// <summary>Reads the stream to its end (length, when known, sizes the buffer).</summary>
+        private static async Task<byte[]> ReadAll(Stream stream, long length, CancellationToken token)
         {
             var buffer = new MemoryStream(length > 0 ? (int)Math.Min(length, int.MaxValue) : 0);
-            var chunk = new byte[64 * 1024];
-            int n;
-            while ((n = await stream.ReadAsync(chunk, 0, chunk.Length, token)) > 0)
-            {
-                buffer.Write(chunk, 0, n);
-                if (length > 0)
-                    _progress = Math.Min(0.99f, (float)buffer.Length / length);
-            }
+            await stream.CopyToAsync(buffer, 64 * 1024, token);
             return buffer.ToArray();
         }
 
         private Result Done { get { return Volatile.Read(ref _result); } }
 
         public bool isDone { get { return Done != null; } }
-
-        /// <summary>0..1; 1 once done.</summary>
-        public float progress { get { return _progress; } }
 
         /// <summary>Null while loading and on success; the failure text otherwise (an HTTP status
         /// of 400 or more gives e.g. "404 Not Found", the body staying readable).</summary>
@@ -207,13 +195,8 @@ namespace UnityEngine
             _fields.Add(new KeyValuePair<string, string>(fieldName, value ?? ""));
         }
 
-        public void AddField(string fieldName, int i)
-        {
-            AddField(fieldName, i.ToString(System.Globalization.CultureInfo.InvariantCulture));
-        }
-
         /// <summary>The fields as "a=1&amp;b=x%20y" in UTF-8.</summary>
-        public byte[] data
+        internal byte[] data
         {
             get
             {

@@ -8,7 +8,6 @@
 // EngineHost.Quit(), read again by EngineHost.Reset.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Text;
 using System.Threading;
@@ -53,12 +52,12 @@ namespace UnityEngine
             }
         }
 
-        internal static void Log(LogType type, string condition, string stackTrace, string printed)
+        internal static void Log(LogType type, string condition, string stackTrace)
         {
             bool later;
             lock (LogLock)
             {
-                Console.WriteLine(type == LogType.Log ? printed : "[" + type + "] " + printed);
+                Console.WriteLine(type == LogType.Log ? condition : "[" + type + "] " + condition);
                 later = Engine.mainThread != -1 && Engine.mainThread != Thread.CurrentThread.ManagedThreadId;
                 if (later) QueuedLogs.Enqueue(new object[] { condition, stackTrace, type });
             }
@@ -94,17 +93,11 @@ namespace UnityEngine
         public static void LogWarning(object message) { Write(LogType.Warning, message); }
         public static void LogError(object message) { Write(LogType.Error, message); }
 
-        public static void LogException(Exception exception)
-        {
-            string condition = exception.GetType().Name + ": " + exception.Message;
-            Application.Log(LogType.Exception, condition, exception.StackTrace ?? string.Empty, exception.ToString());
-        }
-
         private static void Write(LogType type, object message)
         {
             string text = message == null ? "Null" : message.ToString();
             string stack = type == LogType.Log ? string.Empty : new System.Diagnostics.StackTrace(2, false).ToString();
-            Application.Log(type, text, stack, text);
+            Application.Log(type, text, stack);
         }
     }
 
@@ -130,11 +123,11 @@ namespace UnityEngine
         public const int SystemSetting = -2;
     }
 
-    /// <summary>Strings, ints and floats by key. The file has one line per key: kind (s, i or f),
-    /// key and value, tab separated, key and value URI-escaped.</summary>
+    /// <summary>Strings by key. The file has one line per key: key and value, tab separated, each
+    /// URI-escaped.</summary>
     public static class PlayerPrefs
     {
-        private static readonly Dictionary<string, object> Values = new Dictionary<string, object>();
+        private static readonly Dictionary<string, string> Values = new Dictionary<string, string>();
         private static bool loaded;
 
         private static string FilePath { get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt"); } }
@@ -150,57 +143,29 @@ namespace UnityEngine
                 foreach (string line in File.ReadAllLines(FilePath, Encoding.UTF8))
                 {
                     string[] parts = line.Split('\t');
-                    if (parts.Length != 3) continue;
-                    string key = Uri.UnescapeDataString(parts[1]), value = Uri.UnescapeDataString(parts[2]);
-                    if (parts[0] == "i") Values[key] = int.Parse(value, CultureInfo.InvariantCulture);
-                    else if (parts[0] == "f") Values[key] = float.Parse(value, CultureInfo.InvariantCulture);
-                    else Values[key] = value;
+                    if (parts.Length == 2) Values[Uri.UnescapeDataString(parts[0])] = Uri.UnescapeDataString(parts[1]);
                 }
             }
         }
 
-        private static T Get<T>(string key, T defaultValue)
+        /// <summary>The value stored under key, or "" when there is none.</summary>
+        public static string GetString(string key)
         {
             lock (Values)
             {
                 if (!loaded) Load();
-                object value;
-                return Values.TryGetValue(key, out value) && value is T ? (T)value : defaultValue;
+                string value;
+                return Values.TryGetValue(key, out value) ? value : string.Empty;
             }
         }
 
-        private static void Set(string key, object value)
+        public static void SetString(string key, string value)
         {
             lock (Values)
             {
                 if (!loaded) Load();
-                Values[key] = value;
+                Values[key] = value ?? string.Empty;
             }
-        }
-
-        public static string GetString(string key) { return Get(key, string.Empty); }
-        public static string GetString(string key, string defaultValue) { return Get(key, defaultValue); }
-        public static void SetString(string key, string value) { Set(key, value ?? string.Empty); }
-        public static int GetInt(string key) { return Get(key, 0); }
-        public static int GetInt(string key, int defaultValue) { return Get(key, defaultValue); }
-        public static void SetInt(string key, int value) { Set(key, value); }
-        public static float GetFloat(string key) { return Get(key, 0f); }
-        public static float GetFloat(string key, float defaultValue) { return Get(key, defaultValue); }
-        public static void SetFloat(string key, float value) { Set(key, value); }
-
-        public static bool HasKey(string key)
-        {
-            lock (Values) { if (!loaded) Load(); return Values.ContainsKey(key); }
-        }
-
-        public static void DeleteKey(string key)
-        {
-            lock (Values) { if (!loaded) Load(); Values.Remove(key); }
-        }
-
-        public static void DeleteAll()
-        {
-            lock (Values) { loaded = true; Values.Clear(); }
         }
 
         public static void Save()
@@ -209,14 +174,8 @@ namespace UnityEngine
             {
                 if (!loaded) return;
                 StringBuilder text = new StringBuilder();
-                foreach (KeyValuePair<string, object> pair in Values)
-                {
-                    string kind = pair.Value is int ? "i" : pair.Value is float ? "f" : "s";
-                    string value = pair.Value is float ? ((float)pair.Value).ToString("R", CultureInfo.InvariantCulture)
-                        : Convert.ToString(pair.Value, CultureInfo.InvariantCulture);
-                    text.Append(kind).Append('\t').Append(Uri.EscapeDataString(pair.Key)).Append('\t')
-                        .Append(Uri.EscapeDataString(value)).Append('\n');
-                }
+                foreach (KeyValuePair<string, string> pair in Values)
+                    text.Append(Uri.EscapeDataString(pair.Key)).Append('\t').Append(Uri.EscapeDataString(pair.Value)).Append('\n');
                 Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
                 File.WriteAllText(FilePath, text.ToString(), new UTF8Encoding(false));
             }

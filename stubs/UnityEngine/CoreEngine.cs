@@ -5,8 +5,8 @@
 //
 // One frame (EngineHost.Frame): Time advances one fixed step; log messages queued by other threads
 // are raised; due Destroys run; Start for behaviours enabled since (an IEnumerator Start runs as a
-// coroutine); Update; coroutines waiting on null, WaitForSeconds, a Coroutine or a nested
-// IEnumerator; due Invokes; LateUpdate; coroutines waiting on WaitForEndOfFrame; due Destroys.
+// coroutine); Update; coroutines waiting on null, WaitForSeconds or a nested IEnumerator; due
+// Invokes; LateUpdate; coroutines waiting on WaitForEndOfFrame; due Destroys.
 // Awake/OnEnable/OnDisable run at once when a behaviour is added, (de)activated or (dis)abled.
 // Destroy(obj) happens at the end of the frame (a call between frames: when the next one starts):
 // OnDisable then OnDestroy on each behaviour of the object and its children, then they compare
@@ -37,12 +37,10 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    /// <summary>A running coroutine. Yielding it waits until it has finished (or was stopped).</summary>
+    /// <summary>A running coroutine: the handle StartCoroutine returns.</summary>
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour owner;
-        internal readonly IEnumerator routine;
-        internal readonly string methodName;
         private readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object wait;     // what the innermost routine last yielded
         internal int waitFrame;   // Time.frameCount when it yielded
@@ -50,11 +48,9 @@ namespace UnityEngine
         internal long waitSeq;    // order of yields, to tell what was yielded during a phase
         internal bool done;
 
-        internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             this.owner = owner;
-            this.routine = routine;
-            this.methodName = methodName;
             stack.Push(routine);
         }
 
@@ -73,7 +69,6 @@ namespace UnityEngine
                 if (!more) { stack.Pop(); continue; }
                 object y = top.Current;
                 if (y is IEnumerator && !(y is YieldInstruction)) { stack.Push((IEnumerator)y); continue; }
-                if (y is Coroutine && ((Coroutine)y).done) continue;
                 wait = y;
                 waitFrame = Engine.frameCount;
                 waitSeq = ++Engine.waitSeq;
@@ -82,14 +77,7 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Ends it; a coroutine waiting for this one resumes at once.</summary>
-        internal void Finish()
-        {
-            if (done) return;
-            done = true;
-            foreach (Coroutine c in Engine.coroutines.ToArray())
-                if (!c.done && c.wait == this) c.Step();
-        }
+        internal void Finish() { done = true; }
     }
 
     internal sealed class PendingInvoke
@@ -97,7 +85,6 @@ namespace UnityEngine
         internal MonoBehaviour owner;
         internal string method;
         internal double due;
-        internal float repeat;
         internal bool cancelled;
     }
 
@@ -108,7 +95,7 @@ namespace UnityEngine
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal static readonly List<PendingInvoke> invokes = new List<PendingInvoke>();
-        private static readonly List<KeyValuePair<Object, double>> doomed = new List<KeyValuePair<Object, double>>();
+        private static readonly List<Object> doomed = new List<Object>();
         internal static double time;
         internal static float deltaTime;
         internal static int frameCount;
@@ -178,7 +165,7 @@ namespace UnityEngine
                     continue;
                 received = true;
             }
-            if (!received) Debug.LogError("SendMessage " + name + " has no receiver!");
+            if (!received) Debug.LogError("SendMessage(\"" + name + "\"): no script on " + go.name + " has a method by that name");
         }
 
         private static bool TryArgument(Type type, object value, out object arg)
@@ -200,7 +187,7 @@ namespace UnityEngine
         {
             if (mb.destroyed) return;
             bool active = mb.go.activeInHierarchy;
-            if (!active) StopCoroutines(mb, c => true);
+            if (!active) StopCoroutines(mb);
             if (!mb.awoken)
             {
                 if (!active) return;
@@ -234,7 +221,7 @@ namespace UnityEngine
 
         // ---- coroutines and Invoke ------------------------------------------------------------
 
-        internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine, string methodName)
+        internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine)
         {
             if (routine == null)
             {
@@ -243,26 +230,26 @@ namespace UnityEngine
             }
             if (mb.destroyed || mb.go == null || !mb.go.activeInHierarchy)
             {
-                Debug.LogError("Coroutine couldn't be started on the inactive game object '" + mb.name + "'");
+                Debug.LogError("StartCoroutine: " + mb.name + " is inactive or destroyed, so the coroutine does not run");
                 return null;
             }
-            Coroutine c = new Coroutine(mb, routine, methodName);
+            Coroutine c = new Coroutine(mb, routine);
             coroutines.Add(c);
             c.Step();
             return c;
         }
 
-        internal static void StopCoroutines(MonoBehaviour mb, Func<Coroutine, bool> which)
+        /// <summary>Stops every coroutine the behaviour runs.</summary>
+        internal static void StopCoroutines(MonoBehaviour mb)
         {
-            foreach (Coroutine c in coroutines.ToArray())
-                if (!c.done && ReferenceEquals(c.owner, mb) && which(c)) c.Finish();
+            foreach (Coroutine c in coroutines)
+                if (ReferenceEquals(c.owner, mb)) c.Finish();
         }
 
         private static bool Ready(Coroutine c, bool endOfFrame)
         {
             if (c.wait is WaitForEndOfFrame) return endOfFrame;
             if (endOfFrame) return false;
-            if (c.wait is Coroutine) return ((Coroutine)c.wait).done;
             if (c.waitFrame >= frameCount) return false;
             return !(c.wait is WaitForSeconds) || time + Epsilon >= c.waitUntil;
         }
@@ -276,9 +263,9 @@ namespace UnityEngine
             coroutines.RemoveAll(c => c.done);
         }
 
-        internal static void AddInvoke(MonoBehaviour mb, string method, float delay, float repeat)
+        internal static void AddInvoke(MonoBehaviour mb, string method, float delay)
         {
-            invokes.Add(new PendingInvoke { owner = mb, method = method, due = time + delay, repeat = repeat });
+            invokes.Add(new PendingInvoke { owner = mb, method = method, due = time + delay });
         }
 
         internal static void CancelInvokes(MonoBehaviour mb, string method)
@@ -288,21 +275,16 @@ namespace UnityEngine
             invokes.RemoveAll(i => i.cancelled);
         }
 
-        internal static bool IsInvoking(MonoBehaviour mb, string method)
-        {
-            return invokes.Any(i => !i.cancelled && ReferenceEquals(i.owner, mb) && (method == null || i.method == method));
-        }
-
         private static void RunInvokes()
         {
             foreach (PendingInvoke i in invokes.OrderBy(i => i.due).ToArray())
             {
                 if (i.cancelled || i.due > time + Epsilon) continue;
-                if (i.owner.destroyed) { i.cancelled = true; continue; }
-                if (i.repeat > 0f) i.due += i.repeat; else i.cancelled = true;
+                i.cancelled = true;
+                if (i.owner.destroyed) continue;
                 MethodInfo m = FindMethod(i.owner.GetType(), i.method, 0);
                 if (m == null)
-                    Debug.LogError("Trying to Invoke method: " + i.owner.GetType().Name + "." + i.method + " couldn't be called.");
+                    Debug.LogError("Invoke(\"" + i.method + "\"): " + i.owner.GetType().Name + " has no parameterless method by that name");
                 else
                     Call(i.owner, m, new object[0]);
             }
@@ -311,22 +293,21 @@ namespace UnityEngine
 
         // ---- Destroy and Instantiate ----------------------------------------------------------
 
-        internal static void Destroy(Object obj, float delay)
+        internal static void Destroy(Object obj)
         {
             if (ReferenceEquals(obj, null) || obj.destroyed || obj.destroyQueued) return;
             obj.destroyQueued = true;
-            doomed.Add(new KeyValuePair<Object, double>(obj, time + delay));
+            doomed.Add(obj);
         }
 
+        /// <summary>Carries out the queued Destroys, also those that OnDestroy queues meanwhile.</summary>
         private static void RunDestroys()
         {
-            for (int i = 0; i < doomed.Count; )
+            while (doomed.Count > 0)
             {
-                if (doomed[i].Value > time + Epsilon) { i++; continue; }
-                Object obj = doomed[i].Key;
-                doomed.RemoveAt(i);
+                Object obj = doomed[0];
+                doomed.RemoveAt(0);
                 DestroyNow(obj);
-                i = 0;  // OnDestroy may have queued or removed others
             }
         }
 
@@ -354,7 +335,7 @@ namespace UnityEngine
             else if (obj is Transform)
             {
                 obj.destroyQueued = false;
-                Debug.LogError("Destroying the transform component is not allowed: destroy its GameObject");
+                Debug.LogError("Destroy: a Transform goes only with its GameObject; destroy the GameObject instead");
             }
             else if (obj is Component)
             {
@@ -375,7 +356,7 @@ namespace UnityEngine
             MonoBehaviour mb = c as MonoBehaviour;
             if (mb == null) return;
             behaviours.Remove(mb);
-            StopCoroutines(mb, x => true);
+            StopCoroutines(mb);
             CancelInvokes(mb, null);
         }
 
@@ -387,9 +368,9 @@ namespace UnityEngine
         /// copies (also inside arrays and Lists). The copy is a root named "name(Clone)"; its
         /// behaviours get Awake and OnEnable when it is active. Other Objects are copied shallowly.
         /// </summary>
-        internal static Object Clone(Object original, Transform parent)
+        internal static Object Clone(Object original)
         {
-            if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
+            if (original == null) throw new ArgumentException("Instantiate: the original is null or destroyed");
             GameObject source = original is Component ? ((Component)original).go : original as GameObject;
             if (source == null)
             {
@@ -402,11 +383,6 @@ namespace UnityEngine
             root.name = source.name + "(Clone)";
             foreach (KeyValuePair<Object, Object> pair in map)
                 if (pair.Value is Component && !(pair.Value is Transform)) CopyFields((Component)pair.Key, (Component)pair.Value, map);
-            if (parent != null)
-            {
-                root.transform.mParent = parent;
-                parent.mChildren.Add(root.transform);
-            }
             SyncTree(root);
             return map[original];
         }
@@ -502,7 +478,7 @@ namespace UnityEngine
                 if (mb.destroyed || !mb.on || mb.started) continue;
                 mb.started = true;
                 IEnumerator routine = Send(mb, "Start") as IEnumerator;
-                if (routine != null) StartCoroutine(mb, routine, "Start");
+                if (routine != null) StartCoroutine(mb, routine);
             }
             ForEachStarted(present, "Update");
             ResumeCoroutines(false);
@@ -536,7 +512,7 @@ namespace UnityEngine
                 go.destroyed = true;
                 foreach (Component c in go.components) c.destroyed = true;
             }
-            foreach (KeyValuePair<Object, double> d in doomed) d.Key.destroyed = true;
+            foreach (Object d in doomed) d.destroyed = true;
             foreach (Coroutine c in coroutines) c.done = true;
             objects.Clear();
             behaviours.Clear();

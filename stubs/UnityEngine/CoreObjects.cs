@@ -18,14 +18,11 @@ namespace UnityEngine
 
         public virtual string name { get { return mName; } set { mName = value; } }
 
-        public static Object Instantiate(Object original) { return Engine.Clone(original, null); }
-        public static Object Instantiate(Object original, Transform parent) { return Engine.Clone(original, parent); }
-        public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original, null); }
+        public static Object Instantiate(Object original) { return Engine.Clone(original); }
+        public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original); }
 
         /// <summary>Destroyed at the end of this frame (between frames: when the next frame starts).</summary>
-        public static void Destroy(Object obj) { Engine.Destroy(obj, 0f); }
-        /// <summary>Destroyed at the first frame start or end at least t seconds of game time later.</summary>
-        public static void Destroy(Object obj, float t) { Engine.Destroy(obj, t); }
+        public static void Destroy(Object obj) { Engine.Destroy(obj); }
         public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
         /// <summary>No scene is ever loaded here, so nothing is unloaded either: a no-op.</summary>
         public static void DontDestroyOnLoad(Object target) { }
@@ -41,7 +38,6 @@ namespace UnityEngine
         }
 
         public static bool operator !=(Object x, Object y) { return !(x == y); }
-        public static implicit operator bool(Object exists) { return Alive(exists); }
 
         public override bool Equals(object other)
         {
@@ -59,7 +55,6 @@ namespace UnityEngine
         internal Transform mTransform;
         internal bool mActiveSelf = true;
 
-        public GameObject() : this("New Game Object", null) { }
         public GameObject(string name) : this(name, null) { }
 
         /// <summary>A RectTransform among the types becomes the object's transform; the others are added in order.</summary>
@@ -89,7 +84,6 @@ namespace UnityEngine
         }
 
         public Transform transform { get { return mTransform; } }
-        public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return mActiveSelf; } }
 
         public bool activeInHierarchy
@@ -164,45 +158,29 @@ namespace UnityEngine
             return default(T);
         }
 
-        public Component GetComponent(Type type)
-        {
-            foreach (Component c in components)
-                if (type.IsInstanceOfType(c)) return c;
-            return null;
-        }
-
-        public T[] GetComponents<T>()
-        {
-            List<T> found = new List<T>();
-            foreach (Component c in components)
-                if (c is T t) found.Add(t);
-            return found.ToArray();
-        }
-
         /// <summary>The first T on this object or an active descendant (depth first); inactive objects are skipped.</summary>
         public T GetComponentInChildren<T>()
         {
-            T[] all = GetComponentsInChildren<T>(false);
+            T[] all = GetComponentsInChildren<T>();
             return all.Length > 0 ? all[0] : default(T);
         }
 
-        public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
-
-        /// <summary>This object's first, then its descendants depth first, in child order.</summary>
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        /// <summary>This object's first, then its active descendants depth first, in child order
+        /// (inactive objects and what is under them are skipped).</summary>
+        public T[] GetComponentsInChildren<T>()
         {
             List<T> found = new List<T>();
-            Collect(this, includeInactive, found);
+            Collect(this, found);
             return found.ToArray();
         }
 
-        private static void Collect<T>(GameObject go, bool includeInactive, List<T> found)
+        private static void Collect<T>(GameObject go, List<T> found)
         {
-            if (!includeInactive && !go.activeInHierarchy) return;
+            if (!go.activeInHierarchy) return;
             foreach (Component c in go.components)
                 if (c is T t) found.Add(t);
             foreach (Transform child in go.mTransform.mChildren)
-                Collect(child.go, includeInactive, found);
+                Collect(child.go, found);
         }
 
         public void SendMessage(string methodName) { Engine.SendMessage(this, methodName, null); }
@@ -235,13 +213,18 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() { return go.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return go.GetComponent(type); }
-        public T[] GetComponents<T>() { return go.GetComponents<T>(); }
+
+        /// <summary>Every T on this component's object, in the order they were added.</summary>
+        public T[] GetComponents<T>()
+        {
+            List<T> found = new List<T>();
+            foreach (Component c in go.components)
+                if (c is T t) found.Add(t);
+            return found.ToArray();
+        }
+
         public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(false); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
-        public void SendMessage(string methodName) { go.SendMessage(methodName); }
-        public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
+        public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(); }
     }
 
     public class Behaviour : Component
@@ -260,8 +243,6 @@ namespace UnityEngine
                 if (mb != null && go != null) Engine.Sync(mb);
             }
         }
-
-        public bool isActiveAndEnabled { get { return mEnabled && go != null && go.activeInHierarchy; } }
     }
 
     /// <summary>
@@ -276,38 +257,14 @@ namespace UnityEngine
         internal bool started;  // Start has run
 
         /// <summary>Runs the routine up to its first yield at once; null (and an error logged) on an inactive object.</summary>
-        public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
-
-        public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            System.Reflection.MethodInfo m = Engine.FindMethod(GetType(), methodName, value == null ? 0 : 1)
-                ?? Engine.FindMethod(GetType(), methodName, 1);
-            if (m == null || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType))
-            {
-                Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
-                return null;
-            }
-            object[] args = m.GetParameters().Length == 0 ? new object[0] : new object[] { value };
-            return Engine.StartCoroutine(this, (IEnumerator)Engine.Call(this, m, args), methodName);
-        }
-
-        public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, c => c.routine == routine); }
-        public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, c => c == routine); }
-        public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, c => c.methodName == methodName); }
-        public void StopAllCoroutines() { Engine.StopCoroutines(this, c => true); }
+        public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
 
         /// <summary>Calls the parameterless method after time seconds of game time (also when disabled or inactive).</summary>
-        public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, 0f); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
-        public void CancelInvoke() { Engine.CancelInvokes(this, null); }
+        public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time); }
         public void CancelInvoke(string methodName) { Engine.CancelInvokes(this, methodName); }
-        public bool IsInvoking() { return Engine.IsInvoking(this, null); }
-        public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform mParent;
         internal List<Transform> mChildren = new List<Transform>();
@@ -362,9 +319,6 @@ namespace UnityEngine
             }
         }
 
-        public int childCount { get { return mChildren.Count; } }
-        public Transform GetChild(int index) { return mChildren[index]; }
-
         /// <summary>The child with that name, inactive ones too; "a/b" walks down one name per step.</summary>
         public Transform Find(string name)
         {
@@ -406,9 +360,6 @@ namespace UnityEngine
         {
             return new Vector3(b.x == 0f ? 0f : a.x / b.x, b.y == 0f ? 0f : a.y / b.y, b.z == 0f ? 0f : a.z / b.z);
         }
-
-        /// <summary>The children (a copy taken when the loop starts).</summary>
-        public IEnumerator GetEnumerator() { return mChildren.ToArray().GetEnumerator(); }
     }
 
     /// <summary>A UI transform: a size and a pivot. There are no anchors: anchoredPosition is the

@@ -73,28 +73,27 @@ namespace UnityEngine.UI
         }
     }
 
-    /// <summary>A slider: value kept within minValue..maxValue (0..1 unless set); onValueChanged
-    /// is raised only when the stored value actually changes.</summary>
+    /// <summary>A slider: value clamped to 0..1; onValueChanged is raised only when value
+    /// actually changes.</summary>
     public class Slider : Behaviour
     {
         public class SliderEvent : UnityEvent<float> { }
 
-        private float mMin = 0f, mMax = 1f, mValue = 0f;
+        private float mValue = 0f;
 
         public SliderEvent onValueChanged { get; set; } = new SliderEvent();
 
-        public float minValue { get { return mMin; } set { mMin = value; Set(mValue); } }
-        public float maxValue { get { return mMax; } set { mMax = value; Set(mValue); } }
-
-        public float value { get { return mValue; } set { Set(value); } }
-
-        private void Set(float v)
+        public float value
         {
-            v = System.Math.Clamp(v, mMin, System.Math.Max(mMin, mMax));
-            if (v == mValue)
-                return;
-            mValue = v;
-            onValueChanged.Invoke(v);
+            get { return mValue; }
+            set
+            {
+                float v = System.Math.Clamp(value, 0f, 1f);
+                if (v == mValue)
+                    return;
+                mValue = v;
+                onValueChanged.Invoke(v);
+            }
         }
     }
 

@@ -15,12 +15,10 @@ namespace UnityEngine.Events
         private readonly List<UnityAction> mCalls = new List<UnityAction>();
 
         public void AddListener(UnityAction call) { mCalls.Add(call); }
-        public void RemoveListener(UnityAction call) { mCalls.Remove(call); }
-        public void RemoveAllListeners() { mCalls.Clear(); }
 
         public void Invoke()
         {
-            // A copy, so a listener may add or remove listeners while the event runs.
+            // A copy, so a listener may add listeners while the event runs.
             foreach (UnityAction call in mCalls.ToArray())
                 call();
         }
@@ -32,8 +30,6 @@ namespace UnityEngine.Events
         private readonly List<UnityAction<T0>> mCalls = new List<UnityAction<T0>>();
 
         public void AddListener(UnityAction<T0> call) { mCalls.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { mCalls.Remove(call); }
-        public void RemoveAllListeners() { mCalls.Clear(); }
 
         public void Invoke(T0 arg0)
         {

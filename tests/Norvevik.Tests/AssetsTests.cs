@@ -183,6 +183,18 @@ namespace Norvevik.Tests
             }
             AssertUtil.RemoveSprite(f);
             Assert.Null(AssertUtil.GetSprite(f));
+
+            // Cards: Resources "CardImage/card_<color>_<point>" until a PokeSpriteManager holds them.
+            WriteBytes(Path.Combine(TestEnv.Resources, "CardImage", "card_2_11.png"), Png(5, 1));
+            Assert.Equal(5, AssertUtil.GetPokeSprite(2, 11).texture.width);
+            Sprite[] cards = new Sprite[2];
+            for (int i = 0; i < 2; i++)
+            {
+                cards[i] = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero);
+                cards[i].name = "card_" + (i + 1) + "_11";
+            }
+            new GameObject("cards").AddComponent<PokeSpriteManager>().Sprites = cards;
+            Assert.Same(cards[1], AssertUtil.GetPokeSprite(2, 11));
         }
 
         [Fact]
@@ -268,7 +280,10 @@ namespace Norvevik.Tests
             AudioSource src = go.AddComponent<AudioSource>();
             go.AddComponent<AudioUtil>().mAudio = src;
             WriteBytes(Path.Combine(TestEnv.Resources, "Audio", "music.wav"), Wav(800));
-            EngineHost.Frame();
+            string voice = Path.Combine(TestEnv.Persistent, VoiceEngine.RecordingDir);
+            TestEnv.Write(Path.Combine(voice, "old.amr"), "rec");
+            EngineHost.Frame();   // AudioUtil's Start empties the voice-recording folder
+            Assert.Empty(Directory.GetFileSystemEntries(voice));
             AudioUtil.StartMusic("music.wav");
             TestEnv.RunUntil(() => src.isPlaying);
             Assert.True(src.loop);

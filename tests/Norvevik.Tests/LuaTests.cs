@@ -14,8 +14,9 @@ namespace com.norvevik.ui.testing
 {
     public class Probe : LuaBehaviour
     {
-        public int awaked, updated;
+        public int awaked, started, updated;
         protected override void OnAwaked() { awaked++; }
+        protected override void OnStarted() { started++; }
         protected override void OnUpdated() { updated++; }
     }
 
@@ -82,15 +83,24 @@ namespace Norvevik.Tests
             StartVM("function Main() end");
             TestEnv.Write(TestEnv.Streaming + "/Lua/testing/Probe.lua", @"
                 local M = {}
-                function M:Awake() AWOKEN = self.uobj; if SKIP then return true end end
+                function M:Awake() AWOKEN = self.uobj; PANEL = self.Panel; if SKIP then self.skip = true; return true end end
+                function M:Start() if self.skip then return true end end
+                function M:OnDestroy() DESTROYED = self.uobj end
                 function M:Update() LUA_UPDATES = (LUA_UPDATES or 0) + 1; return true end
                 return M");
 
-            // Lua Awake returning true skips the C# hook; returning nothing runs it.
+            // Lua Awake (and Start) returning true skips the C# hook; returning nothing runs it.
+            // ExportTransforms reach the table by name before Lua Awake.
             L["SKIP"] = true;
-            Probe a = new GameObject("a").AddComponent<Probe>();
+            GameObject ga = new GameObject("a");
+            Transform panel = new GameObject("Panel").transform;
+            ga.SetActive(false);
+            Probe a = ga.AddComponent<Probe>();
+            a.ExportTransforms = new[] { panel };
+            ga.SetActive(true);
             Assert.Equal(0, a.awaked);
             Assert.Same(a, L["AWOKEN"]);
+            Assert.Same(panel, L["PANEL"]);
             L["SKIP"] = false;
             Probe b = new GameObject("b").AddComponent<Probe>();
             Assert.Equal(1, b.awaked);
@@ -102,10 +112,15 @@ namespace Norvevik.Tests
             Assert.Null(L["LUA_UPDATES"]);
             int updated = b.updated;
             Assert.True(updated > 0);
+            Assert.Equal(0, a.started);
+            Assert.Equal(1, b.started);
             b.EnableLuaUpdate = true;
             EngineHost.RunFrames(2);
             Assert.Equal(2.0, L["LUA_UPDATES"]);
             Assert.Equal(updated, b.updated);
+            UnityEngine.Object.Destroy(b.gameObject);
+            EngineHost.Frame();
+            Assert.Same(b, L["DESTROYED"]);
 
             // A module that is a function is called for its table (the project's Temp component).
             TestEnv.Write(TestEnv.Streaming + "/Lua/Temp.lua",

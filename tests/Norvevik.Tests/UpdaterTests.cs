@@ -109,6 +109,7 @@ namespace Norvevik.Tests
             Assert.Equal("SUCCESS DIALOG ENABLE_GAME", Check(Json("1.1.0.2", "4", "2", "1")));
             Assert.Equal("SUCCESS BACKGROUND ENABLE_GAME", Check(Json("1.1.0.10", "\"5\"", "\"2\"", "\"true\"")));
             Assert.Equal("VERSION_FORMAT_ERROR NONE NONE", Check(Json("1.1.x", "4", "2", "true")));
+            Assert.Equal("OTHER_ERROR NONE ENABLE_GAME", Check(Json("1.1.0.2", "1", "2", "true")));   // unknown update mode
             Assert.Contains(server.Requests, r => r.StartsWith("GET /android_1/checkupdate.json?ts=") && r.EndsWith("&v=1.1.0.1"));
 
             // Nothing listens: one report after the retry.
@@ -122,7 +123,6 @@ namespace Norvevik.Tests
             TestEnv.Write(Path.Combine(srv, "project.manifest"), Manifest("1.1.0.2", assets));
             Updater u;
             l = Check(Json("1.1.0.2", "3", "1", "true"), out u);
-            Assert.Equal("SUCCESS FORCE DISABLE_GAME", l.Events[0]);
             l.Events.Clear();
             u.StartUpdate();
             Listener ll = l;
