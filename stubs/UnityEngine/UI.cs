@@ -73,15 +73,13 @@ namespace UnityEngine.UI
         }
     }
 
-    /// <summary>A slider: value clamped to 0..1; onValueChanged is raised only when value
-    /// actually changes.</summary>
-    public class Slider : Behaviour
+    /// <summary>What Slider and Scrollbar share (not a Unity type): value clamped to 0..1, and
+    /// onValueChanged raised only when value actually changes.</summary>
+    public abstract class ClampedValueControl<TEvent> : Behaviour where TEvent : UnityEvent<float>, new()
     {
-        public class SliderEvent : UnityEvent<float> { }
-
         private float mValue = 0f;
 
-        public SliderEvent onValueChanged { get; set; } = new SliderEvent();
+        public TEvent onValueChanged { get; set; } = new TEvent();
 
         public float value
         {
@@ -97,30 +95,21 @@ namespace UnityEngine.UI
         }
     }
 
-    /// <summary>A scrollbar: value (handle position) and size (handle length) clamped to 0..1;
-    /// onValueChanged is raised only when value actually changes.</summary>
-    public class Scrollbar : Behaviour
+    /// <summary>A slider: its value as ClampedValueControl keeps it.</summary>
+    public class Slider : ClampedValueControl<Slider.SliderEvent>
+    {
+        public class SliderEvent : UnityEvent<float> { }
+    }
+
+    /// <summary>A scrollbar: value (handle position) as ClampedValueControl keeps it, and size
+    /// (handle length) clamped to 0..1.</summary>
+    public class Scrollbar : ClampedValueControl<Scrollbar.ScrollEvent>
     {
         public class ScrollEvent : UnityEvent<float> { }
 
-        private float mValue = 0f, mSize = 0.2f;
-
-        public ScrollEvent onValueChanged { get; set; } = new ScrollEvent();
+        private float mSize = 0.2f;
 
         public float size { get { return mSize; } set { mSize = System.Math.Clamp(value, 0f, 1f); } }
-
-        public float value
-        {
-            get { return mValue; }
-            set
-            {
-                float v = System.Math.Clamp(value, 0f, 1f);
-                if (v == mValue)
-                    return;
-                mValue = v;
-                onValueChanged.Invoke(v);
-            }
-        }
     }
 
     /// <summary>A text entry field; only its text is kept (no keyboard here).</summary>
