@@ -365,8 +365,9 @@ namespace UnityEngine
         /// the engine's own components (this assembly's types) field by field; scripts are built
         /// new (their field initialisers run) and get the values of their public fields, as Unity
         /// copies serialized fields. References to objects inside the copied tree point to the
-        /// copies (also inside arrays and Lists). The copy is a root named "name(Clone)"; its
-        /// behaviours get Awake and OnEnable when it is active. Other Objects are copied shallowly.
+        /// copies (also inside arrays and Lists); UnityEvents start without listeners. The copy is a
+        /// root named "name(Clone)"; its behaviours get Awake and OnEnable when it is active. Other
+        /// Objects are copied shallowly.
         /// </summary>
         internal static Object Clone(Object original)
         {
@@ -439,11 +440,20 @@ namespace UnityEngine
             }
         }
 
+        private static bool IsGenericEvent(Type t)
+        {
+            for (; t != null; t = t.BaseType)
+                if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(Events.UnityEvent<>)) return true;
+            return false;
+        }
+
         private static object Remap(object value, Dictionary<Object, Object> map)
         {
             Object obj = value as Object;
             Object found;
             if (!ReferenceEquals(obj, null)) return map.TryGetValue(obj, out found) ? found : obj;
+            // Listeners added at run time are not copied: the copy gets an empty event.
+            if (value is Events.UnityEvent || (value != null && IsGenericEvent(value.GetType()))) return Activator.CreateInstance(value.GetType());
             Array array = value as Array;
             if (array != null && typeof(Object).IsAssignableFrom(array.GetType().GetElementType()))
             {

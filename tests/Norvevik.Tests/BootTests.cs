@@ -6,6 +6,7 @@ using System.Text;
 using com.norvevik;
 using com.norvevik.comm;
 using com.norvevik.ui.entity;
+using com.norvevik.ui.scene;
 using com.norvevik.ui.view;
 using com.norvevik.util;
 using LuaInterface;
@@ -173,6 +174,29 @@ namespace Norvevik.Tests
             Assert.Contains(srv.Requests, r => r.Contains("/android_1/checkupdate.json"));
         }
 
+        [Fact]
+        public void InstallerScreenChecksForAHotUpdateOnceAndLaterResumesDoNot()
+        {
+            StartServer();
+            OfferApk("game.apk");
+            Put("apk/game.apk", "apk");
+            com.veltanix.qmyy.Instance = new com.veltanix.qmyy();
+            BootScene s = NewBoot(srv.Port);
+            DataUtil.Set("newApkVersion", "");
+            TestEnv.RunUntil(DialogUtil.GetDialogActive);
+            s.Dialog.positive.onClick.Invoke();
+            TestEnv.RunUntil(() => com.veltanix.qmyy.Instance.Calls.Exists(c => c.Contains("InstallNewApk")));
+            EngineHost.Pause(true);
+            EngineHost.Pause(false);                 // back from the installer without installing
+            TestEnv.RunUntil(BootScene.MainRan);
+            Func<int> checks = () => { lock (srv.Requests) return srv.Requests.FindAll(r => r.Contains("/android_1/checkupdate.json")).Count; };
+            int before = checks();
+            Assert.True(before > 0);
+            EngineHost.Pause(true);
+            EngineHost.Pause(false);                 // an ordinary resume in the game
+            Assert.False(EngineHost.RunUntil(() => checks() > before, 300));
+        }
+
         static void WriteCaches(string version)
         {
             TestEnv.Write(Ext("version.manifest"), version);
@@ -237,6 +261,53 @@ namespace Norvevik.Tests
             DialogUtil.ClearDialogQueue();
             Assert.True(DialogUtil.Close());
             Assert.False(DialogUtil.GetDialogActive());                 // C was dropped
+        }
+
+        [Fact]
+        public void ADialogOpenedByAButtonShowsAndTheAnsweredOneDoesNotComeBack()
+        {
+            BootScene s = UiScene();
+            List<string> clicks = new List<string>();
+            DialogUtil.Show(Info("A", clicks, null, false));
+            DialogInfo b = Info("B", clicks, null, false);
+            b.OnDialogPositiveClicked = () => DialogUtil.Show(Info("C", clicks, null, false));
+            DialogUtil.Show(b);                                         // B shows, A waits
+            s.Dialog.positive.onClick.Invoke();
+            Assert.Equal("C", s.Dialog.title.text);
+            s.Dialog.positive.onClick.Invoke();
+            Assert.Equal("A", s.Dialog.title.text);                     // only A was still queued
+            s.Dialog.positive.onClick.Invoke();
+            Assert.Equal(new[] { "C+", "A+" }, clicks);
+            Assert.False(DialogUtil.GetDialogActive());
+        }
+
+        /// <summary>A scene root carrying T, as a later scene loads; its Lua Start records the root's name.</summary>
+        static Transform LaterScene<T>(string name) where T : Component
+        {
+            TestEnv.Write(TestEnv.Streaming + "/Lua/scene/" + typeof(T).Name + ".lua",
+                "local M = {}\nfunction M:Start() STARTED = self.transform.root.name end\nreturn M");
+            GameObject root = new GameObject(name, typeof(RectTransform));
+            root.AddComponent<T>();
+            EngineHost.Frame();
+            Assert.Equal(name, Lua("STARTED"));
+            DialogUtil.Show(new DialogInfo { title = name, positive = "ok" });
+            ToastUtil.Show(name);
+            LoadingUtil.Show(true);
+            Assert.Equal(name, root.GetComponentInChildren<Dialog>().title.text);
+            Assert.Equal(name, root.GetComponentInChildren<Toast>().text.text);
+            Assert.True(root.GetComponentInChildren<Image>().enabled);  // the loading overlay's background
+            return root.transform;
+        }
+
+        [Fact]
+        public void LaterScenesRunTheirLuaStartAndShowTheOverlaysUnderTheirOwnRoot()
+        {
+            NewBoot(TestEnv.FreePort());
+            TestEnv.RunUntil(BootScene.MainRan);
+            Transform login = LaterScene<LoginScene>("login");
+            UnityEngine.Object.Destroy(login.gameObject);               // the next scene loads
+            EngineHost.Frame();
+            LaterScene<GameScene>("game");
         }
 
         [Fact]

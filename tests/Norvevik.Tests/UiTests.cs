@@ -91,6 +91,8 @@ namespace Norvevik.Tests
             s.OnEndDrag(At(370, 5));                         // no flick: springs back
             EngineHost.RunFrames(60);
             Assert.Equal(300f, Y(s), 2);
+            bar.value = 0.25f;                               // the first move after it is not swallowed
+            Assert.Equal(75f, Y(s), 3);
         }
 
         [Fact]

@@ -251,6 +251,7 @@ namespace com.norvevik
         {
             if (bOnInstallNewApk && !pauseStatus)
             {
+                bOnInstallNewApk = false;
                 CheckHotUpdate();
             }
         }

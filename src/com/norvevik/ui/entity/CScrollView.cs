@@ -418,6 +418,7 @@ namespace com.norvevik.ui.entity
                 // while the content is overscrolled.
                 float positionOfX = content.anchoredPosition.x / mLimitRect.width;
                 horizontalScrollBar.value = positionOfX;
+                mHorizontalValueChanged = false;
             }
 
             // 纵向
@@ -426,6 +427,7 @@ namespace com.norvevik.ui.entity
                 mVerticalValueChanged = true;
                 float positionOfY = content.anchoredPosition.y / mLimitRect.height;
                 verticalScrollBar.value = positionOfY;
+                mVerticalValueChanged = false;
             }
         }
 
@@ -573,6 +575,7 @@ namespace com.norvevik.ui.entity
                     mHorizontalValueChanged = true;
                     float positionOfX = content.anchoredPosition.x / mLimitRect.width;
                     horizontalScrollBar.value = positionOfX;
+                    mHorizontalValueChanged = false;
                 }
 
                 // 纵向
@@ -580,6 +583,7 @@ namespace com.norvevik.ui.entity
                     mVerticalValueChanged = true;
                     float positionOfY = content.anchoredPosition.y / mLimitRect.height;
                     verticalScrollBar.value = positionOfY;
+                    mVerticalValueChanged = false;
                 }
             }
         }

@@ -76,10 +76,15 @@ namespace com.norvevik.ui.entity
             if (mInfo == null)
                 return false;
             mInfo = null;
+            Hide();
+            return true;
+        }
+
+        void Hide()
+        {
             bool replaced = mListener != null && mListener.OnDialogHided();
             if (!replaced)
                 gameObject.SetActive(false);
-            return true;
         }
 
         static void SetButton(Button button, string label)
@@ -110,12 +115,15 @@ namespace com.norvevik.ui.entity
 
         void Clicked(UnityEngine.Events.UnityAction callback)
         {
-            DialogInfo clicked = mInfo;
+            if (mInfo == null)
+                return;
+            // The clicked info is answered: it stops showing before its callback runs, so a dialog
+            // the callback opens shows at once and the answered one is never queued again.
+            mInfo = null;
             if (callback != null)
                 callback();
-            // A callback that put another dialog up in its place leaves that one open.
-            if (mInfo == clicked)
-                Close();
+            if (mInfo == null)
+                Hide();
         }
     }
 }
