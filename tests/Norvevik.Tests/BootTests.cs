@@ -40,6 +40,8 @@ namespace Norvevik.Tests
                 File.WriteAllText(p, File.ReadAllText(p).Replace("127.0.0.1:8090", "127.0.0.1:" + port));
             }
             Updater.stopDownload = false;
+            // Each boot is a new start of the app, which reads PublishConfig.json (URLs, last login) again.
+            typeof(AppConfig).GetProperty("Ready").SetValue(null, false);
             return BootScene.Build();
         }
 
@@ -212,9 +214,7 @@ namespace Norvevik.Tests
             int port = TestEnv.FreePort();
             NewBoot(port);
             WriteCaches("1.0.0.2017010101");                            // left by an older install
-            // AppConfig.Ready stays set in this process, so the next boot checks against the
-            // lastLoginVersion this one reads: that of a hot-updated install's last start.
-            DataUtil.Set("lastLoginVersion", Hot);
+            DataUtil.Set("lastLoginVersion", Hot);                      // a hot-updated install's last start
             TestEnv.RunUntil(BootScene.MainRan);
             Assert.Null(Lua("VARIANT"));                                // the packaged main.lua ran
             foreach (string dir in new[] { "Lua", "Android", "Apks" })
@@ -224,6 +224,7 @@ namespace Norvevik.Tests
 
             NewBoot(port);
             WriteCaches(Hot);                                           // a hot update of this package
+            DataUtil.Set("lastLoginVersion", Hot);                      // saved by the start that applied it
             TestEnv.RunUntil(BootScene.MainRan);
             Assert.Equal("hot", Lua("VARIANT"));
             Assert.Equal(Hot, AppConfig.FullVersion);
@@ -349,7 +350,7 @@ namespace Norvevik.Tests
             TestEnv.Write(Path.Combine(srvDir, "apk/game.apk"), new string('a', 70000));
             com.veltanix.qmyy.Instance = new com.veltanix.qmyy();
             UpdateNewApkView view = ApkView("game.apk");
-            TestEnv.RunUntil(() => com.veltanix.qmyy.Instance.Calls.Count > 0, 600);
+            TestEnv.RunUntil(() => com.veltanix.qmyy.Instance.Calls.Count > 0);
             Assert.Equal(1f, view.mSlider.value);
             Assert.Equal(70000, new FileInfo(Ext("Apks/game.apk")).Length);
             Assert.Contains("InstallNewApk", com.veltanix.qmyy.Instance.Calls[0]);
@@ -359,7 +360,7 @@ namespace Norvevik.Tests
             TestEnv.RunUntil(() => !view.gameObject.activeSelf, 300);
 
             view = ApkView("missing.apk");
-            TestEnv.RunUntil(() => s.Toast.text.text == "下载失败!", 600);
+            TestEnv.RunUntil(() => s.Toast.text.text == "下载失败!");
             TestEnv.RunUntil(() => !view.gameObject.activeSelf, 300);
         }
 
