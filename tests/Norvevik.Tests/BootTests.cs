@@ -85,9 +85,15 @@ namespace Norvevik.Tests
             Put("android_1/files/Lua/main.lua", HotMain);
         }
 
-        void OfferApk(string file)
+        /// <summary>A boot whose APK check offers file (never declined before), run until its dialog is up.</summary>
+        BootScene BootOfferingApk(string file)
         {
+            StartServer();
             Put("download/checkapk.json", "{\"update\":true,\"url\":\"http://127.0.0.1:PORT/apk/" + file + "\",\"version\":\"1.2.0\"}");
+            BootScene s = NewBoot(srv.Port);
+            DataUtil.Set("newApkVersion", "");
+            TestEnv.RunUntil(DialogUtil.GetDialogActive);
+            return s;
         }
 
         static object Lua(string name)
@@ -144,11 +150,7 @@ namespace Norvevik.Tests
         [Fact]
         public void DeclinedApkGoesOnToHotUpdateAndIsNotOfferedAgainSoon()
         {
-            StartServer();
-            OfferApk("game.apk");
-            BootScene s = NewBoot(srv.Port);
-            DataUtil.Set("newApkVersion", "");
-            TestEnv.RunUntil(DialogUtil.GetDialogActive);
+            BootScene s = BootOfferingApk("game.apk");
             Assert.Equal("发现新版本，是否要更新？", s.Dialog.context.text);
             s.Dialog.negative.onClick.Invoke();
             TestEnv.RunUntil(BootScene.MainRan);
@@ -165,11 +167,7 @@ namespace Norvevik.Tests
         [Fact]
         public void FailedApkDownloadToastsAndGoesOn()
         {
-            StartServer();
-            OfferApk("missing.apk");
-            BootScene s = NewBoot(srv.Port);
-            DataUtil.Set("newApkVersion", "");
-            TestEnv.RunUntil(DialogUtil.GetDialogActive);
+            BootScene s = BootOfferingApk("missing.apk");
             s.Dialog.positive.onClick.Invoke();
             TestEnv.RunUntil(BootScene.MainRan);
             Assert.Equal("下载失败!", s.Toast.text.text);
@@ -179,13 +177,9 @@ namespace Norvevik.Tests
         [Fact]
         public void InstallerScreenChecksForAHotUpdateOnceAndLaterResumesDoNot()
         {
-            StartServer();
-            OfferApk("game.apk");
+            BootScene s = BootOfferingApk("game.apk");
             Put("apk/game.apk", "apk");
             com.veltanix.qmyy.Instance = new com.veltanix.qmyy();
-            BootScene s = NewBoot(srv.Port);
-            DataUtil.Set("newApkVersion", "");
-            TestEnv.RunUntil(DialogUtil.GetDialogActive);
             s.Dialog.positive.onClick.Invoke();
             TestEnv.RunUntil(() => com.veltanix.qmyy.Instance.Calls.Exists(c => c.Contains("InstallNewApk")));
             EngineHost.Pause(true);
