@@ -440,20 +440,13 @@ namespace UnityEngine
             }
         }
 
-        private static bool IsGenericEvent(Type t)
-        {
-            for (; t != null; t = t.BaseType)
-                if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(Events.UnityEvent<>)) return true;
-            return false;
-        }
-
         private static object Remap(object value, Dictionary<Object, Object> map)
         {
             Object obj = value as Object;
             Object found;
             if (!ReferenceEquals(obj, null)) return map.TryGetValue(obj, out found) ? found : obj;
             // Listeners added at run time are not copied: the copy gets an empty event.
-            if (value is Events.UnityEvent || (value != null && IsGenericEvent(value.GetType()))) return Activator.CreateInstance(value.GetType());
+            if (value is Events.UnityEventBase) return Activator.CreateInstance(value.GetType());
             Array array = value as Array;
             if (array != null && typeof(Object).IsAssignableFrom(array.GetType().GetElementType()))
             {

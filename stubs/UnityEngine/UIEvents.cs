@@ -9,8 +9,11 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
 
+    /// <summary>What every event shares; Instantiate gives a copy's events no listeners.</summary>
+    public abstract class UnityEventBase { }
+
     /// <summary>A list of parameterless listeners, called in the order they were added.</summary>
-    public class UnityEvent
+    public class UnityEvent : UnityEventBase
     {
         private readonly List<UnityAction> mCalls = new List<UnityAction>();
 
@@ -25,7 +28,7 @@ namespace UnityEngine.Events
     }
 
     /// <summary>A list of one-argument listeners (Slider.SliderEvent, Scrollbar.ScrollEvent).</summary>
-    public class UnityEvent<T0>
+    public class UnityEvent<T0> : UnityEventBase
     {
         private readonly List<UnityAction<T0>> mCalls = new List<UnityAction<T0>>();
 
