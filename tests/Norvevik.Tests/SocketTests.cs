@@ -19,12 +19,12 @@ namespace Norvevik.Tests
             TestEnv.RunUntil(() => { Drain(queue, into); return into.Count(e => e.type == (int)type) >= count; }, 4000);
         }
 
-        static SocketClient Connect(SocketServer server, List<SocketEvent> serverEvents, List<SocketEvent> clientEvents)
+        static SocketClient Connect(SocketServer server, List<SocketEvent> serverEvents, List<SocketEvent> clientEvents, string host = "127.0.0.1")
         {
             TestEnv.Reset();
             int port = TestEnv.FreePort();
             server.Listener("127.0.0.1", port);
-            SocketClient client = SocketClient.Create("127.0.0.1", port);
+            SocketClient client = SocketClient.Create(host, port);
             client.Connect();
             WaitFor(client, clientEvents, SocketEventType.OnConnected);
             WaitFor(server, serverEvents, SocketEventType.OnConnected);
@@ -59,6 +59,22 @@ namespace Norvevik.Tests
                 Assert.Equal(new[] { 9, 10 }, got.Select(e => e.cmd));
                 Assert.Equal("回复", got[0].getString(true));
                 Assert.Equal(new byte[] { 0xab, 0xcd, 0xef }, got[1].data);
+            }
+            finally { client.Close(); server.Close(); }
+        }
+
+        [Fact]
+        public void ClientConnectsByHostName()
+        {
+            var server = new SocketServer();
+            var serverEvents = new List<SocketEvent>();
+            var clientEvents = new List<SocketEvent>();
+            SocketClient client = Connect(server, serverEvents, clientEvents, "localhost");
+            try
+            {
+                client.Send(7, 1, 2, "hi", true);
+                WaitFor(server, serverEvents, SocketEventType.OnReceived);
+                Assert.Equal("hi", serverEvents.Last().getString(true));
             }
             finally { client.Close(); server.Close(); }
         }

@@ -50,31 +50,41 @@ namespace com.norvevik.comm.net
             isStop = false;
             thread = new Thread(() =>
             {
-                if (!Directory.Exists(_fileDirectory))
-                {
-                    Directory.CreateDirectory(_fileDirectory);
-                }
-                if (string.IsNullOrEmpty(_file))
-                {//自动取文件名
-                    _file = m_url.Substring(m_url.LastIndexOf('/') + 1);
-                }
-                // For example, suffix ".tmp" on "a.zip" gives "<dir>/a.zip.tmp". With no name
-                // given, the text after the URL's last '/' is used.
-                filePath = _fileDirectory + "/" + _file + suffix;
-                FileStream fs = new FileStream(filePath, FileMode.OpenOrCreate, FileAccess.Write);
+                FileStream fs = null;
                 //下载的文件大小
-                long curLenth = fs.Length;
+                long curLenth;
                 //文件总大小
                 long totalLenth;
                 try
                 {
+                    if (!Directory.Exists(_fileDirectory))
+                    {
+                        Directory.CreateDirectory(_fileDirectory);
+                    }
+                    if (string.IsNullOrEmpty(_file))
+                    {//自动取文件名
+                        _file = m_url.Substring(m_url.LastIndexOf('/') + 1);
+                    }
+                    // For example, suffix ".tmp" on "a.zip" gives "<dir>/a.zip.tmp". With no name
+                    // given, the text after the URL's last '/' is used.
+                    filePath = _fileDirectory + "/" + _file + suffix;
+                    fs = new FileStream(filePath, FileMode.OpenOrCreate, FileAccess.Write);
+                    curLenth = fs.Length;
                     totalLenth = fileSize == -1 ? GetLength(m_url) : fileSize;
+                    if (totalLenth < 0)
+                    {
+                        throw new WebException("No Content-Length for " + m_url);
+                    }
                 }
                 catch (System.Exception e)
                 {
-                    // A failed size request ends the download with Error set.
-                    fs.Close();
-                    fs.Dispose();
+                    // A failed folder, file or size request, or a size the server does not give,
+                    // ends the download with Error set.
+                    if (fs != null)
+                    {
+                        fs.Close();
+                        fs.Dispose();
+                    }
                     Error = e.ToString();
                     IsDown = true;
                     return;
@@ -90,14 +100,21 @@ namespace com.norvevik.comm.net
                     }
 
                     // Asks only for the bytes after those already saved, and they are written from
-                    // that offset.
-                    req.AddRange((int)curLenth);
+                    // that offset. A server that ignores the range sends the whole file, which is
+                    // written from the start.
+                    req.AddRange(curLenth);
                     // Timeout in milliseconds, about 16.7 minutes.
                     req.Timeout = 1000000;
 
+                    HttpWebResponse rsp = null;
                     try
                     {
-                        HttpWebResponse rsp = (HttpWebResponse)req.GetResponse();
+                        rsp = (HttpWebResponse)req.GetResponse();
+                        if (rsp.StatusCode != HttpStatusCode.PartialContent)
+                        {
+                            curLenth = 0;
+                            fs.SetLength(0);
+                        }
                         fs.Seek(curLenth, SeekOrigin.Begin);
                         Stream strm = rsp.GetResponseStream();
 
@@ -133,6 +150,10 @@ namespace com.norvevik.comm.net
                     {
                         // On failure the partial file is deleted, so the next attempt starts from
                         // zero. Error holds both messages if the delete also fails.
+                        if (rsp != null)
+                        {
+                            rsp.Close();
+                        }
                         fs.Close();
                         fs.Dispose();
                         string msg = e.ToString();
@@ -174,6 +195,7 @@ namespace com.norvevik.comm.net
             req.Method = "HEAD";
             HttpWebResponse rsp = (HttpWebResponse)req.GetResponse();
             long totalLength = rsp.ContentLength;
+            rsp.Close();
             return totalLength;
         }
 
@@ -181,7 +203,7 @@ namespace com.norvevik.comm.net
 
         /// <summary>
         /// The size is cached after the first lookup. The callback runs at once when the size is
-        /// cached, otherwise on a background thread.
+        /// cached, otherwise on a background thread. A failed lookup gives the callback -1.
         /// </summary>
         private void GetFileSize(string _url, System.Action<string, long> callback = null)
         {
@@ -196,7 +218,14 @@ namespace com.norvevik.comm.net
             {
                 thread = new Thread(() =>
                 {
-                    fileSize = GetLength(_url);
+                    try
+                    {
+                        fileSize = GetLength(_url);
+                    }
+                    catch (System.Exception)
+                    {
+                        fileSize = -1;
+                    }
                     if (callback != null)
                     {
                         callback(_url, fileSize);

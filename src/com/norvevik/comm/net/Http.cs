@@ -103,6 +103,7 @@ namespace com.norvevik.comm.net
 
         private void Run()
         {
+            System.Net.HttpWebResponse response = null;
             try
             {
                 System.Net.HttpWebRequest request = (System.Net.HttpWebRequest)System.Net.WebRequest.Create(mUrl);
@@ -140,26 +141,30 @@ namespace com.norvevik.comm.net
                             {
                                 postContent = string.Empty;
                             }
-                            postContent += item.Key + "=" + item.Value;
+                            postContent += WebUtility.UrlEncode(item.Key) + "=" + WebUtility.UrlEncode(item.Value);
                         }
                     }
                     if (postContent != null)
                     {
                         byte[] buffer = System.Text.Encoding.UTF8.GetBytes(postContent);
                         request.ContentLength = buffer.Length;
-                        request.GetRequestStream().Write(buffer, 0, buffer.Length);
+                        using (System.IO.Stream requestStream = request.GetRequestStream())
+                        {
+                            requestStream.Write(buffer, 0, buffer.Length);
+                        }
                     }
                 }
 
-                System.Net.HttpWebResponse response = (System.Net.HttpWebResponse)request.GetResponse();
-                Code = HttpStatusCode.OK;
+                response = (System.Net.HttpWebResponse)request.GetResponse();
+                Code = response.StatusCode;
                 if (response.StatusCode == HttpStatusCode.OK)
                 {
                     long dataLength = response.ContentLength;
                     ContentLength = dataLength;
                     if (mMethod != ResponseMethod.HEAD)
                     {
-                        if (dataLength > 0)
+                        // An unknown length (-1, e.g. a chunked reply) is read until the stream ends.
+                        if (dataLength != 0)
                         {
                             long cursor = 0;
                             using (MemoryStream received = new MemoryStream())
@@ -168,17 +173,24 @@ namespace com.norvevik.comm.net
                                 {
                                     using (System.IO.BinaryReader sr = new System.IO.BinaryReader(stream, System.Text.Encoding.GetEncoding("utf-8")))
                                     {
-                                        while (cursor < dataLength)
+                                        while (dataLength < 0 || cursor < dataLength)
                                         {
-                                            long mayReadLen = (dataLength - cursor) > MAX_READ_LENGTH ? MAX_READ_LENGTH : (dataLength - cursor);
+                                            long mayReadLen = dataLength < 0 || (dataLength - cursor) > MAX_READ_LENGTH ? MAX_READ_LENGTH : (dataLength - cursor);
                                             byte[] buffer = sr.ReadBytes((int)mayReadLen);
                                             if (buffer == null || buffer.Length == 0)
                                             {
+                                                if (dataLength < 0)
+                                                {
+                                                    break;
+                                                }
                                                 throw new EndOfStreamException("response ended before Content-Length was reached");
                                             }
                                             received.Write(buffer, 0, buffer.Length);
-                                            Progress = cursor / (float)dataLength;
                                             cursor += buffer.Length;
+                                            if (dataLength > 0)
+                                            {
+                                                Progress = cursor / (float)dataLength;
+                                            }
                                         }
                                     } // using br
                                 } // using stream
@@ -198,11 +210,22 @@ namespace com.norvevik.comm.net
             {
                 UnityEngine.Debug.Log("on HttpResponse WebException :" + mUrl + " " + ex.Message);
                 Error = ex.Message;
+                if (ex.Response != null)
+                {
+                    ex.Response.Close();
+                }
             }
             catch (Exception e)
             {
                 UnityEngine.Debug.Log("on HttpResponse Exception :" + mUrl + " " + e.Message);
                 Error = e.Message;
+            }
+            finally
+            {
+                if (response != null)
+                {
+                    response.Close();
+                }
             }
 
             IsDown = true;

@@ -313,7 +313,7 @@ namespace com.norvevik.comm.net
 
             tcp.ReceiveTimeout = 1000;
             tcp.SendTimeout = 1000;
-            tcp.BeginConnect(IPAddress.Parse(host), port, OnConnected, null);
+            tcp.BeginConnect(ips, port, OnConnected, null);
         }
 
         public void Connect()
@@ -412,6 +412,10 @@ namespace com.norvevik.comm.net
                         closing.Close();
                     }
                 }
+                else
+                {
+                    closing.Close();
+                }
                 IsConnected = false;
                 OnClosed();
             }
@@ -500,7 +504,7 @@ namespace com.norvevik.comm.net
 
             ConnectedCount = 0;
             server = null;
-            server = new TcpListener(IPAddress.Parse(host), port);
+            server = new TcpListener(Dns.GetHostAddresses(host)[0], port);
             server.Start();
             base.AddSocketEvent(null, SocketEventType.OnServerStarted);
             server.BeginAcceptTcpClient(OnAccepted, null);
@@ -547,13 +551,21 @@ namespace com.norvevik.comm.net
 
         private void OnClosed()
         {
-            try
+            lock (lockObj)
             {
-                mClients.Clear();
-            }
-            catch (Exception e)
-            {
-                UnityEngine.Debug.LogWarning(e.Message);
+                try
+                {
+                    // Each client's Close takes it off the list, so a copy is walked.
+                    foreach (SocketClient sc in mClients.ToArray())
+                    {
+                        sc.Close();
+                    }
+                    mClients.Clear();
+                }
+                catch (Exception e)
+                {
+                    UnityEngine.Debug.LogWarning(e.Message);
+                }
             }
             base.AddSocketEvent(null, SocketEventType.OnServerClosed);
         }
@@ -561,27 +573,32 @@ namespace com.norvevik.comm.net
         [NoToLuaAttribute]
         public override void AddSocketEvent(SocketClient sc, SocketEventType type, string msg=null, SocketEvent se=null)
         {
-            if (type == SocketEventType.OnConnected)
+            // Clients connect and close on different pool threads, so the list and count change
+            // under the queue's lock.
+            lock (lockObj)
             {
-                ++ConnectedCount;
-                try
+                if (type == SocketEventType.OnConnected)
                 {
-                    mClients.Add(sc);
-                }
-                catch (Exception e)
+                    ++ConnectedCount;
+                    try
+                    {
+                        mClients.Add(sc);
+                    }
+                    catch (Exception e)
+                    {
+                        UnityEngine.Debug.LogWarning(e.Message);
+                    }
+                }else if (type == SocketEventType.OnClosed)
                 {
-                    UnityEngine.Debug.LogWarning(e.Message);
-                }
-            }else if (type == SocketEventType.OnClosed)
-            {
-                --ConnectedCount;
-                try
-                {
-                    mClients.Remove(sc);
-                }
-                catch (Exception e)
-                {
-                    UnityEngine.Debug.LogWarning(e.Message);
+                    --ConnectedCount;
+                    try
+                    {
+                        mClients.Remove(sc);
+                    }
+                    catch (Exception e)
+                    {
+                        UnityEngine.Debug.LogWarning(e.Message);
+                    }
                 }
             }
 
