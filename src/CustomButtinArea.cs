@@ -13,7 +13,10 @@ public class CustomButtinArea : Image
     /// </summary>
     public override bool IsRaycastLocationValid(Vector2 screenPoint, Camera eventCamera)
     {
+        // 屏幕坐标先经事件相机转为世界坐标
+        Vector3 worldPoint;
+        RectTransformUtility.ScreenPointToWorldPointInRectangle(rectTransform, screenPoint, eventCamera, out worldPoint);
         // 检查点击区域是否在碰撞体盒子内
-        return GetComponent<PolygonCollider2D>().OverlapPoint(screenPoint);
+        return GetComponent<PolygonCollider2D>().OverlapPoint(new Vector2(worldPoint.x, worldPoint.y));
     }
 }

@@ -11,6 +11,8 @@ namespace UnityEngine.UI
     {
         private Color mColor = new Color(1f, 1f, 1f, 1f);
 
+        public RectTransform rectTransform { get { return transform as RectTransform; } }
+
         public virtual Color color
         {
             get { return mColor; }
@@ -158,6 +160,16 @@ namespace UnityEngine
         {
             Vector3 p = rect.InverseTransformPoint(new Vector3(screenPoint.x, screenPoint.y, 0f));
             localPoint = new Vector2(p.x, p.y);
+            return true;
+        }
+
+        /// <summary>The screen point on rect's plane in world space; always true. With no camera (an
+        /// overlay canvas) it is the point itself; a camera is taken as orthographic at one world unit
+        /// per pixel, the screen's centre at its position.</summary>
+        public static bool ScreenPointToWorldPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector3 worldPoint)
+        {
+            Vector3 c = cam == null ? Vector3.zero : cam.transform.position - new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
+            worldPoint = new Vector3(screenPoint.x + c.x, screenPoint.y + c.y, rect.position.z);
             return true;
         }
     }

@@ -165,6 +165,17 @@ namespace Norvevik.Tests
         }
 
         [Fact]
+        public void ApkReplyWithoutUrlOrVersionGoesOnToHotUpdate()
+        {
+            StartServer();
+            Put("download/checkapk.json", "{\"update\":true}");
+            NewBoot(srv.Port);
+            TestEnv.RunUntil(BootScene.MainRan);
+            Assert.False(DialogUtil.GetDialogActive());
+            Assert.Contains(srv.Requests, r => r.Contains("/android_1/checkupdate.json"));
+        }
+
+        [Fact]
         public void FailedApkDownloadToastsAndGoesOn()
         {
             BootScene s = BootOfferingApk("missing.apk");
@@ -322,6 +333,17 @@ namespace Norvevik.Tests
             EngineHost.RunFrames(40);
             Assert.Equal(1, fired);
             Assert.True(LoadingUtil.IsShowed);
+
+            // A second timed show half a second later: only its own timer, a second after it, ends it.
+            LoadingUtil.Show(1f, () => fired++);
+            EngineHost.RunFrames(15);
+            LoadingUtil.Show(1f, () => fired += 10);
+            EngineHost.RunFrames(20);
+            Assert.Equal(1, fired);
+            Assert.True(LoadingUtil.IsShowed);
+            EngineHost.RunFrames(20);
+            Assert.Equal(11, fired);
+            Assert.False(LoadingUtil.IsShowed);
         }
 
         [Fact]

@@ -93,6 +93,9 @@ namespace Norvevik.Tests
             Assert.Equal(300f, Y(s), 2);
             bar.value = 0.25f;                               // the first move after it is not swallowed
             Assert.Equal(75f, Y(s), 3);
+            s.ScrollToPercent(0.5f);                         // goes to its target, not back to the old edge
+            EngineHost.RunFrames(90);
+            Assert.Equal(150f, Y(s), 2);
         }
 
         [Fact]
@@ -255,7 +258,7 @@ namespace Norvevik.Tests
         public void CustomButtinArea_CountsClicksOnlyInsideItsTriangle()
         {
             TestEnv.Reset();
-            GameObject go = new GameObject("button");
+            GameObject go = new GameObject("button", typeof(RectTransform));
             go.transform.position = new Vector3(100, 100, 0);
             go.AddComponent<PolygonCollider2D>().points = new[] { new Vector2(0, 0), new Vector2(100, 0), new Vector2(0, 100) };
             CustomButtinArea area = go.AddComponent<CustomButtinArea>();
@@ -263,6 +266,11 @@ namespace Norvevik.Tests
             Assert.True(area.IsRaycastLocationValid(new Vector2(120, 110), null));
             Assert.False(area.IsRaycastLocationValid(new Vector2(190, 190), null));   // inside the box, past the slope
             Assert.False(area.IsRaycastLocationValid(new Vector2(20, 10), null));     // at the collider's local point
+
+            // Through a camera at the origin, screen (640, 360) being world (0, 0).
+            Camera cam = new GameObject("camera").AddComponent<Camera>();
+            Assert.True(area.IsRaycastLocationValid(new Vector2(760, 470), cam));      // world (120, 110)
+            Assert.False(area.IsRaycastLocationValid(new Vector2(120, 110), cam));     // world (-520, -250)
         }
 
         [Fact]

@@ -12,8 +12,8 @@ namespace com.norvevik
         public static readonly string DOWNLOADTEMPSUFFIX = ".tmp";
         public static readonly string LuaDir = "Lua";
         public static readonly string ApkDir = "Apks";
-        private static float versionCode;
-        private static float remoteCode;
+        private static double versionCode;
+        private static double remoteCode;
         public static bool IsLatestVersion;
 
         static AppConfig()
@@ -36,7 +36,7 @@ namespace com.norvevik
             Channel = "dallatro";
             PayChannel = "android";
             Platfrom = 20;
-            CheckUpdateUrl = "http://update.example/android_1/checkupdate.json";
+            CheckUpdateUrl = "https://update.example/android_1/checkupdate.json";
             AssetBundleDir = "Android";
         }
 
@@ -80,9 +80,9 @@ namespace com.norvevik
             remoteCode = ConvaterVersionCode(RemoteVersion);
         }
 
-        private static float ConvaterVersionCode(string version)
+        private static double ConvaterVersionCode(string version)
         {
-            float code = -1;
+            double code = -1;
             if (string.IsNullOrEmpty(version) == false)
             {
                 string[] vers = version.Split(new char[] { '.' }, StringSplitOptions.RemoveEmptyEntries);
@@ -91,10 +91,10 @@ namespace com.norvevik
                     code = 0;
                     try
                     {
-                        code += Convert.ToSingle("0." + vers[3]);
-                        code += Convert.ToSingle(vers[2]);
-                        code += Convert.ToSingle(vers[1]) * 100;
-                        code += Convert.ToSingle(vers[0]) * 100 * 100;
+                        code += Convert.ToDouble("0." + vers[3], System.Globalization.CultureInfo.InvariantCulture);
+                        code += Convert.ToDouble(vers[2]);
+                        code += Convert.ToDouble(vers[1]) * 100;
+                        code += Convert.ToDouble(vers[0]) * 100 * 100;
                     }
                     catch (Exception e)
                     {

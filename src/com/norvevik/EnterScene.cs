@@ -149,6 +149,10 @@ namespace com.norvevik
                             url = (string)jd["url"];
                             version = (string)jd["version"];
                         }
+                        else
+                        {
+                            ok = false;
+                        }
                     }
                     catch (Exception e)
                     {
@@ -168,10 +172,10 @@ namespace com.norvevik
                     if (!string.IsNullOrEmpty(cancelVersion) && cancelVersion == version)
                     {
                         int cancelUpdateTime = DataUtil.Get("newApkCancelInstallTime", 0);
-                        DateTime dt = DateTime.Now;
+                        DateTime dt = DateTime.Now.AddDays(-7);
                         int t = dt.Year * 1000;
                         t += dt.DayOfYear;
-                        bShow = t > (cancelUpdateTime + 7);
+                        bShow = t > cancelUpdateTime;
                     }
                     if (bShow)
                     {

@@ -145,9 +145,8 @@ namespace com.norvevik.util
 
         public static void AddSpriteName(Sprite sp, string name)
         {
-            // If sp is already cached under another name, only the entry under the new name is
-            // removed. Add then throws if name is still present with a different sprite.
-            if (mSpriteList.ContainsValue(sp))
+            // A sprite already cached under name is replaced.
+            if (mSpriteList.ContainsKey(name))
             {
                 mSpriteList.Remove(name);
             }

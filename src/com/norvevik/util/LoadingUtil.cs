@@ -99,10 +99,10 @@ namespace com.norvevik.util
             mLoading.SetActive(true);
             mLoadingBg.enabled = bShowBg;
             onOverTimeCallback = callback;
+            // An earlier timed Show's pending timer is cancelled, so it cannot hide this overlay early.
+            CancelInvoke("_OnOverTime");
             if (overtime > 0)
             {
-                // A second timed Show adds another Invoke without cancelling the first, so the
-                // earlier timer can hide the overlay early.
                 Invoke("_OnOverTime", overtime);
             }
         }

@@ -331,8 +331,8 @@ namespace com.norvevik.ui.entity
                 // 拖动已经超出左边界
                 if (content.anchoredPosition.x < mLimitRect.x)
                 {
-                    // This state tells LateUpdate which limit to spring back to. It is only
-                    // recomputed while dragging.
+                    // This state tells LateUpdate which limit to spring back to. It is recomputed
+                    // while dragging and cleared by ScrollToAnchoredPosition.
                     mOutsideHorizontalState = -1;
                     // 拖动没有超出边值
                     if (content.anchoredPosition.x > (mLimitRect.x - mOutsideHorizontal) && dragDistance.x < 0)
@@ -636,6 +636,9 @@ namespace com.norvevik.ui.entity
 
                 // LateUpdate performs the move, because mIsMoveEnded was cleared above.
                 mFlipDistance = pos;
+                // The target lies inside the limits, so an earlier drag's overscroll no longer applies.
+                mOutsideHorizontalState = 0;
+                mOutsideVerticalState = 0;
 
                 mSmoothVertical = 0;
                 mSmoothHorizontal = 0;
