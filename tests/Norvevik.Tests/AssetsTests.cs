@@ -159,6 +159,28 @@ namespace Norvevik.Tests
         }
 
         [Fact]
+        public void OverlappingLoadsCountEachUserOfTheSharedBundle()
+        {
+            AssetBundleManager m = Bundles();
+            int done = 0;
+            AssertUtil.LoadSceneAsync("a", (n, s, p) => { if (s == 1) done++; });
+            AssertUtil.LoadSceneAsync("b", (n, s, p) => { if (s == 1) done++; });
+            TestEnv.RunUntil(() => done == 2);
+            Assert.Equal(2, m.GetBundler("common").reference);
+        }
+
+        [Fact]
+        public void LoadOneBundleAnsyOfBytesThatAreNoBundleEndsWithAnError()
+        {
+            AssetBundleManager m = Bundles();
+            TestEnv.Write(Path.Combine(BundleDir, "b"), "not a bundle");
+            LoadAnsyOperation op = m.LoadOneBundleAnsy(m.GetBundler("b"));
+            TestEnv.RunUntil(() => !op.MoveNext(), 100);
+            Assert.NotNull(op.Error);
+            Assert.Equal(AssetsState.UNEXISTS, m.GetBundler("b").State);
+        }
+
+        [Fact]
         public void GetSpriteLooksUpInOrderAndCaches()
         {
             TestEnv.Reset();

@@ -89,6 +89,20 @@ namespace Norvevik.Tests
         }
 
         [Fact]
+        public void LocalData_SaveReportsAFailedWrite()
+        {
+            string path = Setup();
+            LocalData data = new LocalData(path);
+            data.Set("k", 3);
+            File.Delete(path);
+            Directory.CreateDirectory(path); // the file's place cannot be written
+            Assert.False(data.Save());
+            Directory.Delete(path);
+            Assert.True(data.Save());
+            Assert.Equal(3, new LocalData(path).Get("k", 0));
+        }
+
+        [Fact]
         public void DataUtil_SetSaveGet()
         {
             Setup();
@@ -133,7 +147,7 @@ namespace Norvevik.Tests
             Assert.True(FileUtil.WriteExternal("cfg/a.txt", new byte[] { 1, 2 }, FileMode.Append));
             Assert.Equal(Encoding.UTF8.GetBytes("héllo").Concat(new byte[] { 1, 2 }), FileUtil.ReadExternalBytes("cfg/a.txt"));
             Assert.Equal(8, FileUtil.GetExternalFileSize("cfg/a.txt"));
-            FileUtil.DeleteExternalFile("cfg/a.txt");
+            Assert.True(FileUtil.DeleteExternalFile("cfg/a.txt"));
             Assert.False(FileUtil.ExistsExternal("cfg/a.txt"));
             Assert.Equal(-1, FileUtil.GetExternalFileSize("cfg/a.txt"));
         }
@@ -184,6 +198,20 @@ namespace Norvevik.Tests
         }
 
         [Fact]
+        public void IOiOS_ReadInternalAsyncOfAMissingAssetIsAnError()
+        {
+            Setup();
+            TestEnv.Write(Path.Combine(TestEnv.Resources, "assets", "cfg", "a.txt.bytes"), "hi");
+            foreach (string file in new[] { "cfg/a.txt", "cfg/none.txt" })
+            {
+                IIoAsyncOperation op = new IOiOS().ReadInternalAsync(file);
+                TestEnv.RunUntil(() => !op.MoveNext(), 100);
+                Assert.Equal(file == "cfg/a.txt", op.Data != null);
+                Assert.Equal(file == "cfg/a.txt", op.Error == null);
+            }
+        }
+
+        [Fact]
         public void FileUtil_ReadExternalSpriteHasTheImageSize()
         {
             Setup();
@@ -208,6 +236,8 @@ namespace Norvevik.Tests
             FileUtil.DeleteDir(root, false);
             Assert.True(Directory.Exists(root));
             Assert.Empty(Directory.GetFileSystemEntries(root));
+            Assert.True(FileUtil.DeleteExternalDirectory("voice"));
+            Assert.False(Directory.Exists(root));
             TestEnv.Write(Path.Combine(root, "c.amr"), "c");
             FileUtil.DeleteDir(root);
             Assert.False(Directory.Exists(root));

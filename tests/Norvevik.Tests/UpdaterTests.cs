@@ -144,6 +144,19 @@ namespace Norvevik.Tests
             Assert.DoesNotContain(server.Requests, r => r.Contains("same.lua"));
         }
 
+        [Theory]
+        [InlineData("1.1.0.2")]
+        [InlineData("1.1.0.0")]
+        public void StartUpdate_Reuses_Only_A_Temp_Manifest_Of_The_Remote_Version(string tmpVersion)
+        {
+            // An earlier, unfinished update left its manifest; a stale one lists an old file.
+            TestEnv.Write(Ext("project.manifest.tmp"), Manifest(tmpVersion, Asset("Lua/main.lua", tmpVersion == "1.1.0.2" ? "new" : "stale")));
+            Listener l;
+            Assert.Equal("start|end True", Update(Asset("Lua/main.lua", "new"), out l));
+            Assert.Equal("new", File.ReadAllText(Ext("Lua/main.lua")));
+            Assert.Equal(tmpVersion != "1.1.0.2", server.Requests.Exists(r => r.StartsWith("GET /android_1/project.manifest")));
+        }
+
         [Fact]
         public void StartUpdate_Wrong_Md5_Keeps_Old_File()
         {

@@ -5,6 +5,7 @@ using com.norvevik.comm.crypto;
 using com.norvevik.comm.io;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Runtime.Serialization;
+using System.Text.RegularExpressions;
 
 namespace com.norvevik.comm {
     [Serializable]
@@ -191,6 +192,7 @@ namespace com.norvevik.comm {
         {
             Data localData = null; 
             BinaryFormatter bf = new BinaryFormatter();
+            bf.Binder = new DataBinder();
             using (var ms = new MemoryStream(data))
             {   
                 try
@@ -203,6 +205,43 @@ namespace com.norvevik.comm {
                 }
             }
             return localData;
+        }
+
+        /// <summary>
+        /// 只允许读出Data本身含有的类型，其余类型让Deserialize抛出SerializationException。
+        /// 类型名去掉程序集部分再比较，mscorlib或System.Private.CoreLib名下的同一类型都认得。
+        /// </summary>
+        private class DataBinder : SerializationBinder
+        {
+            private static readonly Type[] _Types = new Type[] {
+                typeof(Data),
+                typeof(System.Collections.Generic.Dictionary<string, string>),
+                typeof(System.Collections.Generic.Dictionary<string, int>),
+                typeof(System.Collections.Generic.Dictionary<string, float>),
+                typeof(System.Collections.Generic.Dictionary<string, bool>),
+                typeof(System.Collections.Generic.KeyValuePair<string, string>),
+                typeof(System.Collections.Generic.KeyValuePair<string, int>),
+                typeof(System.Collections.Generic.KeyValuePair<string, float>),
+                typeof(System.Collections.Generic.KeyValuePair<string, bool>),
+                Type.GetType("System.Collections.Generic.GenericEqualityComparer`1[[System.String]]"),
+            };
+
+            private static string _TypeName(string typeName)
+            {
+                return Regex.Replace(typeName, @", [^\[\]]*", "");
+            }
+
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                foreach (Type t in _Types)
+                {
+                    if (t != null && _TypeName(t.FullName) == _TypeName(typeName))
+                    {
+                        return t;
+                    }
+                }
+                throw new SerializationException("type not allowed : " + typeName);
+            }
         }
 
         private bool _Serialize(Data d, out byte[] oData )
@@ -240,10 +279,15 @@ namespace com.norvevik.comm {
 
              if(Valid)
              {
-                 _IOImp.WriteExternal(_LocalPath, _FileHead);
-                 _IOImp.WriteExternal(_LocalPath, _Password, FileMode.Append);
-                 _IOImp.WriteExternal(_LocalPath, "\r\n", FileMode.Append);
-                 _IOImp.WriteExternal(_LocalPath, buf, FileMode.Append);
+                 // 整个文件一次写出：几次写之间停下不会留下半个文件，写失败时返回false
+                 using (var ms = new MemoryStream())
+                 {
+                     ms.Write(_FileHead, 0, _FileHead.Length);
+                     ms.Write(_Password, 0, _Password.Length);
+                     ms.Write(new byte[] { (byte)'\r', (byte)'\n' }, 0, 2);
+                     ms.Write(buf, 0, buf.Length);
+                     return _IOImp.WriteExternal(_LocalPath, ms.ToArray());
+                 }
              }
              return Valid;
         }

@@ -280,6 +280,11 @@ namespace com.norvevik.comm {
 			if(mOnUpdaterListener != null) {
 				mOnUpdaterListener.OnUpdateStart();
 			}
+			bGetFilesSizeStart = false;
+			mFilesTotalSize = 0;
+			mFilesDownSize = 0;
+			curCheckIndex = 0;
+			stopDownload = false;
 			Updating_1_CheckLocalProjectManifest();
 
 		}
@@ -322,7 +327,7 @@ namespace com.norvevik.comm {
 						data = null;
 					} else {
 						string version = Convert.ToString(data["version"]);
-						if(version.Equals(GetRemoteVersion())) {
+						if(!version.Equals(GetRemoteVersion())) {
 							data = null;
 						}
 					}

@@ -355,7 +355,8 @@ namespace com.norvevik.comm.assets {
 				if(_op!=null){
 					_op.MoveNext();
 				}
-				if(_op!=null && _op.IsDown){
+				if(_op!=null && _op.IsDown && !_IsDown){
+					_IsDown = true;
 					if(_op.Error==null){
 						// The bundle is created only if it is still absent and not already marked
 						// missing.
@@ -380,6 +381,13 @@ namespace com.norvevik.comm.assets {
 							}
 							dataBytes = null;
 							System.GC.Collect();
+						}else if(bundler.Bundle!=null){
+							// Another load created the bundle while this one was reading it, so this
+							// load is one more user.
+							bundler.reference++;
+						}else{
+							_Error = "bundler unexists:"+bundler.Name;
+							_op = null;
 						}
 					}
 				}

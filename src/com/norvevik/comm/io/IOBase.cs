@@ -243,13 +243,15 @@ namespace com.norvevik.comm.io
                                 if (name.EndsWith(".prefab"))
                                 {
                                     GameObject asset = ab.LoadAsset<GameObject>(name);
-                                    // The copy must be made before Unload(true), which destroys
-                                    // the assets loaded from the bundle, including this prefab.
+                                    // Unload(false) frees the bundle but keeps the assets loaded
+                                    // from it, which the copy's meshes, materials and textures
+                                    // still use.
                                     asset = UnityEngine.GameObject.Instantiate(asset) as GameObject;
-                                    ab.Unload(true);
+                                    ab.Unload(false);
                                     return (T)Convert.ChangeType(asset, typeof(T));
                                 }
                             }
+                            ab.Unload(false);
                         }
                     }
                 }
@@ -308,10 +310,11 @@ namespace com.norvevik.comm.io
                                 {
                                     GameObject asset = ab.LoadAsset<GameObject>(name);
                                     asset = UnityEngine.GameObject.Instantiate(asset) as GameObject;
-                                    ab.Unload(true);
+                                    ab.Unload(false);
                                     return (T)Convert.ChangeType(asset, typeof(T));
                                 }
                             }
+                            ab.Unload(false);
                         }
                     }
                 }
@@ -478,6 +481,7 @@ namespace com.norvevik.comm.io
                 {
                     File.Delete(path);
                 }
+                ret = true;
             }
             catch (System.Exception e)
             {
@@ -503,6 +507,7 @@ namespace com.norvevik.comm.io
                 {
                     Directory.Delete(path, true);
                 }
+                ret = true;
             }
             catch (System.Exception e)
             {
@@ -533,10 +538,10 @@ namespace com.norvevik.comm.io
                 FileStream stream = null;
                 try
                 {
-                    // This constructor asks for read/write access. If that is refused, the message
-                    // is reported through the operation instead of being thrown. On success the
+                    // The file is opened for reading only. If that is refused, the message is
+                    // reported through the operation instead of being thrown. On success the
                     // operation takes ownership of the stream.
-                    stream = new FileStream(path, FileMode.Open);
+                    stream = new FileStream(path, FileMode.Open, FileAccess.Read);
                     op.Start(stream);
                 }
                 catch (System.Exception e)
@@ -566,7 +571,7 @@ namespace com.norvevik.comm.io
                 FileStream stream = null;
                 try
                 {
-                    stream = new FileStream(path, FileMode.Open);
+                    stream = new FileStream(path, FileMode.Open, FileAccess.Read);
                     op.Start(stream);
                 }
                 catch (System.Exception e)
@@ -728,7 +733,7 @@ namespace com.norvevik.comm.io
                         _EndPos = _StartPos + MaxOnceReadLength;
                         // For example, a 102400-byte file read in 32768-byte chunks takes four
                         // reads (32768 × 3 + 4096). Progress is 0.32 after the first read.
-                        _Progress = _StartPos / (float)_TotalLen;
+                        _Progress = _TotalLen > 0 ? _StartPos / (float)_TotalLen : 1f;
                         if (_StartPos < _TotalLen)
                         {
                             Read();
@@ -941,13 +946,16 @@ namespace com.norvevik.comm.io
                 }
                 if (_IsDown && string.IsNullOrEmpty(_Error))
                 {
-                    // If the loaded asset is missing or is not a TextAsset, Data stays null while
-                    // Error stays empty.
+                    // A loaded asset that is missing or is not a TextAsset is reported as an error.
                     TextAsset ta = mResourceRequest.asset as TextAsset;
                     if (ta != null)
                     {
                         _Data = ta.bytes;
                         _Progress = 1;
+                    }
+                    else
+                    {
+                        _Error = "not find :" + _FilePath + " in Resources/assets";
                     }
                 }
                 return !_IsDown && string.IsNullOrEmpty(_Error);
