@@ -175,7 +175,7 @@ namespace Norvevik.Tests
             AssetBundleManager m = Bundles();
             TestEnv.Write(Path.Combine(BundleDir, "b"), "not a bundle");
             LoadAnsyOperation op = m.LoadOneBundleAnsy(m.GetBundler("b"));
-            TestEnv.RunUntil(() => !op.MoveNext(), 100);
+            TestEnv.RunUntil(() => !op.MoveNext());
             Assert.NotNull(op.Error);
             Assert.Equal(AssetsState.UNEXISTS, m.GetBundler("b").State);
         }

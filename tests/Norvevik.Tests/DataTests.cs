@@ -205,7 +205,7 @@ namespace Norvevik.Tests
             foreach (string file in new[] { "cfg/a.txt", "cfg/none.txt" })
             {
                 IIoAsyncOperation op = new IOiOS().ReadInternalAsync(file);
-                TestEnv.RunUntil(() => !op.MoveNext(), 100);
+                TestEnv.RunUntil(() => !op.MoveNext());
                 Assert.Equal(file == "cfg/a.txt", op.Data != null);
                 Assert.Equal(file == "cfg/a.txt", op.Error == null);
             }
