@@ -39,7 +39,7 @@ namespace Norvevik.Tests
             var server = new SocketServer();
             var serverEvents = new List<SocketEvent>();
             var clientEvents = new List<SocketEvent>();
-            SocketClient client = Connect(server, serverEvents, clientEvents);
+            SocketClient client = Connect(server, serverEvents, clientEvents, "localhost"); // by host name, resolved as a device does
             try
             {
                 client.Send(7, 1, 2, "héllo 你好", true);
@@ -59,22 +59,6 @@ namespace Norvevik.Tests
                 Assert.Equal(new[] { 9, 10 }, got.Select(e => e.cmd));
                 Assert.Equal("回复", got[0].getString(true));
                 Assert.Equal(new byte[] { 0xab, 0xcd, 0xef }, got[1].data);
-            }
-            finally { client.Close(); server.Close(); }
-        }
-
-        [Fact]
-        public void ClientConnectsByHostName()
-        {
-            var server = new SocketServer();
-            var serverEvents = new List<SocketEvent>();
-            var clientEvents = new List<SocketEvent>();
-            SocketClient client = Connect(server, serverEvents, clientEvents, "localhost");
-            try
-            {
-                client.Send(7, 1, 2, "hi", true);
-                WaitFor(server, serverEvents, SocketEventType.OnReceived);
-                Assert.Equal("hi", serverEvents.Last().getString(true));
             }
             finally { client.Close(); server.Close(); }
         }
