@@ -80,7 +80,7 @@ namespace com.norvevik.comm {
                _InitFile(path);
                return;
             }
-            if(!_CheckContext(buf, _Password, out _Data))
+            if(!_CheckContent(buf, _Password, out _Data))
             {
                _InitFile(path);
                return;
@@ -96,19 +96,19 @@ namespace com.norvevik.comm {
             _Data = new Data();
             Valid = Save();
         }
-        private bool _CheckHead(byte[] context)
+        private bool _CheckHead(byte[] content)
         {
-            if(context == null)
+            if(content == null)
             {
                 return false;
             }
-            if(context.Length < _FileHead.Length)
+            if(content.Length < _FileHead.Length)
             {
                 return false;
             }
             for(int i = 0; i < _FileHead.Length; i++)
             {
-                if(context[i] != _FileHead[i])
+                if(content[i] != _FileHead[i])
                 {
                     return false;
                 }
@@ -116,13 +116,13 @@ namespace com.norvevik.comm {
             return true;
         }
 
-        private bool _CheckPassword(byte[] context, out byte[] pw)
+        private bool _CheckPassword(byte[] content, out byte[] pw)
         {
             pw = null;
             int end = -1;
-            for(int i = _FileHead.Length ;i < context.Length ; i++)
+            for(int i = _FileHead.Length ;i < content.Length ; i++)
             {
-                if(context[i] == (byte)'\n' && context[i-1] == (byte)'\r')
+                if(content[i] == (byte)'\n' && content[i-1] == (byte)'\r')
                 {
                     end = i;
                     break;
@@ -133,31 +133,31 @@ namespace com.norvevik.comm {
                 return false;
             }
             byte[] buf = new byte[end - 1 - _FileHead.Length];
-            Array.Copy(context, _FileHead.Length, buf, 0 ,buf.Length);
+            Array.Copy(content, _FileHead.Length, buf, 0 ,buf.Length);
             pw = buf;
             return true;
         }
 
-        private bool _CheckContext(byte[] context, byte[] pw, out Data data)
+        private bool _CheckContent(byte[] content, byte[] pw, out Data data)
         {
             data = null;
             int pos = -1;
-            for(int i = _FileHead.Length ;i < context.Length ; i++)
+            for(int i = _FileHead.Length ;i < content.Length ; i++)
             {
-                if(context[i] == (byte)'\n' && context[i-1] == (byte)'\r')
+                if(content[i] == (byte)'\n' && content[i-1] == (byte)'\r')
                 {
                     pos = i;
                     break;
                 }
             }
             int begin = pos + 1;
-            if(begin >= context.Length)
+            if(begin >= content.Length)
             {
                 return false;
             }
 
-            byte[] buf = new byte[context.Length-begin];
-            Array.Copy(context, begin, buf, 0 ,buf.Length);
+            byte[] buf = new byte[content.Length-begin];
+            Array.Copy(content, begin, buf, 0 ,buf.Length);
             buf = _Crypto.Decrypt(buf, pw);
             if(buf == null)
             {

@@ -90,20 +90,20 @@ namespace com.norvevik.util
             Instance.Call("StartVibrator");
         }
 
-        public static void CopyToClipboard(string context)
+        public static void CopyToClipboard(string content)
         {
             AndroidJavaClass AndroidJavaClassObj = new AndroidJavaClass (AppConfig.JNIJavaClassName);
             AndroidJavaObject Instance = AndroidJavaClassObj.GetStatic<AndroidJavaObject> ("Instance");
             // The one-argument and two-argument forms reach Java overloads of the same name; the
             // arguments are boxed into an object array for JNI.
-            Instance.Call("CopyToClipboard", new object[]{context});
+            Instance.Call("CopyToClipboard", new object[]{content});
         }
 
-        public static void CopyToClipboard(string label,string context)
+        public static void CopyToClipboard(string label,string content)
         {
             AndroidJavaClass AndroidJavaClassObj = new AndroidJavaClass (AppConfig.JNIJavaClassName);
             AndroidJavaObject Instance = AndroidJavaClassObj.GetStatic<AndroidJavaObject> ("Instance");
-            Instance.Call("CopyToClipboard", new object[]{label, context});
+            Instance.Call("CopyToClipboard", new object[]{label, content});
         }
 
         /// <summary>

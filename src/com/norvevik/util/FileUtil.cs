@@ -327,36 +327,36 @@ namespace com.norvevik.util
             return IOImp.GetExtResourcesPath();
         }
 
-        public static bool Write(string path, byte[] context, FileMode mode){
-            return IOImp.Write(path, context, mode);
+        public static bool Write(string path, byte[] content, FileMode mode){
+            return IOImp.Write(path, content, mode);
         }
 
-        public static bool Write(string path, byte[] context){
-            return IOImp.Write(path, context);
+        public static bool Write(string path, byte[] content){
+            return IOImp.Write(path, content);
         }
 
-        public static bool Write(string path, string context, FileMode mode){
-            return IOImp.Write(path, context, mode);
+        public static bool Write(string path, string content, FileMode mode){
+            return IOImp.Write(path, content, mode);
         }
 
-        public static bool Write(string path, string context){
-            return IOImp.Write(path, context);
+        public static bool Write(string path, string content){
+            return IOImp.Write(path, content);
         }
 
-        public static bool WriteExternal(string path, byte[] context, FileMode mode){
-            return IOImp.WriteExternal(path, context, mode);
+        public static bool WriteExternal(string path, byte[] content, FileMode mode){
+            return IOImp.WriteExternal(path, content, mode);
         }
 
-        public static bool WriteExternal(string path, byte[] context){
-            return IOImp.WriteExternal(path, context);
+        public static bool WriteExternal(string path, byte[] content){
+            return IOImp.WriteExternal(path, content);
         }
 
-        public static bool WriteExternal(string path, string context, FileMode mode){
-            return IOImp.WriteExternal(path, context, mode);
+        public static bool WriteExternal(string path, string content, FileMode mode){
+            return IOImp.WriteExternal(path, content, mode);
         }
 
-        public static bool WriteExternal(string path, string context){
-            return IOImp.WriteExternal(path, context);
+        public static bool WriteExternal(string path, string content){
+            return IOImp.WriteExternal(path, content);
         }
 
         public static bool DeleteFile(string path){

@@ -36,13 +36,13 @@ namespace com.norvevik.util
             AndroidUtil.StartVibrator();
         }
 
-        public static void CopyToClipboard(string context)
+        public static void CopyToClipboard(string content)
         {
-            AndroidUtil.CopyToClipboard(context);
+            AndroidUtil.CopyToClipboard(content);
         }
-        public static void CopyToClipboard(string label, string context)
+        public static void CopyToClipboard(string label, string content)
         {
-            AndroidUtil.CopyToClipboard(label, context);
+            AndroidUtil.CopyToClipboard(label, content);
         }
 
         public static void Quit()

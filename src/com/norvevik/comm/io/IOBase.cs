@@ -376,19 +376,19 @@ namespace com.norvevik.comm.io
         /// The path is used as given and is not rooted. Errors from File.Open reach the caller,
         /// unlike in the overload without a mode.
         /// </summary>
-        public virtual bool Write(string path, byte[] context, FileMode mode)
+        public virtual bool Write(string path, byte[] content, FileMode mode)
         {
             bool write_ok = false;
-            if (!string.IsNullOrEmpty(path) && context != null && CreateDirectoryPath(path, true))
+            if (!string.IsNullOrEmpty(path) && content != null && CreateDirectoryPath(path, true))
             {
                 // With a mode that keeps old content, such as OpenOrCreate, only the first
-                // context.Length bytes are overwritten and any longer tail of the old file
+                // content.Length bytes are overwritten and any longer tail of the old file
                 // remains. Append writes at the end.
                 using (FileStream stream = File.Open(path, mode))
                 {
                     if (stream.CanWrite)
                     {
-                        stream.Write(context, 0, context.Length);
+                        stream.Write(content, 0, content.Length);
                         write_ok = true;
                     }
                     else
@@ -403,13 +403,13 @@ namespace com.norvevik.comm.io
         /// <summary>
         /// Replaces the whole file. Failures are logged and reported as false.
         /// </summary>
-        public virtual bool Write(string path, byte[] context)
+        public virtual bool Write(string path, byte[] content)
         {
-            if (!string.IsNullOrEmpty(path) && context != null && CreateDirectoryPath(path, true))
+            if (!string.IsNullOrEmpty(path) && content != null && CreateDirectoryPath(path, true))
             {
                 try
                 {
-                    File.WriteAllBytes(path, context);
+                    File.WriteAllBytes(path, content);
                     return true;
                 }
                 catch (System.Exception e)
@@ -420,21 +420,21 @@ namespace com.norvevik.comm.io
             return false;
         }
 
-        public virtual bool Write(string path, string context, FileMode mode)
+        public virtual bool Write(string path, string content, FileMode mode)
         {
             // Encoding a null string throws here, before the checks in the byte overload run.
-            byte[] buffer = System.Text.Encoding.UTF8.GetBytes(context);
+            byte[] buffer = System.Text.Encoding.UTF8.GetBytes(content);
             return Write(path, buffer, mode);
         }
 
-        public virtual bool Write(string path, string context)
+        public virtual bool Write(string path, string content)
         {
-            if (!string.IsNullOrEmpty(path) && context != null && CreateDirectoryPath(path, true))
+            if (!string.IsNullOrEmpty(path) && content != null && CreateDirectoryPath(path, true))
             {
                 try
                 {
                     // File.WriteAllText writes UTF-8 without a byte order mark.
-                    File.WriteAllText(path, context);
+                    File.WriteAllText(path, content);
                     return true;
                 }
                 catch (System.Exception e)
@@ -445,28 +445,28 @@ namespace com.norvevik.comm.io
             return false;
         }
 
-        public virtual bool WriteExternal(string path, byte[] context, FileMode mode)
+        public virtual bool WriteExternal(string path, byte[] content, FileMode mode)
         {
             path = ToExternalAbsolutePath(path);
-            return Write(path, context, mode);
+            return Write(path, content, mode);
         }
 
-        public virtual bool WriteExternal(string path, byte[] context)
+        public virtual bool WriteExternal(string path, byte[] content)
         {
             path = ToExternalAbsolutePath(path);
-            return Write(path, context);
+            return Write(path, content);
         }
 
-        public virtual bool WriteExternal(string path, string context, FileMode mode)
+        public virtual bool WriteExternal(string path, string content, FileMode mode)
         {
             path = ToExternalAbsolutePath(path);
-            return Write(path, context, mode);
+            return Write(path, content, mode);
         }
 
-        public virtual bool WriteExternal(string path, string context)
+        public virtual bool WriteExternal(string path, string content)
         {
             path = ToExternalAbsolutePath(path);
-            return Write(path, context);
+            return Write(path, content);
         }
 
         /// <summary>

@@ -47,14 +47,14 @@ namespace com.norvevik.comm.io
         long GetInternalFileSize(string path);
         long GetExternalFileSize(string path);
 
-        bool Write(string path, byte[] context, FileMode mode);
-        bool Write(string path, byte[] context);
-        bool Write(string path, string context, FileMode mode);
-        bool Write(string path, string context);
-        bool WriteExternal(string path, byte[] context, FileMode mode);
-        bool WriteExternal(string path, byte[] context);
-        bool WriteExternal(string path, string context, FileMode mode);
-        bool WriteExternal(string path, string context);
+        bool Write(string path, byte[] content, FileMode mode);
+        bool Write(string path, byte[] content);
+        bool Write(string path, string content, FileMode mode);
+        bool Write(string path, string content);
+        bool WriteExternal(string path, byte[] content, FileMode mode);
+        bool WriteExternal(string path, byte[] content);
+        bool WriteExternal(string path, string content, FileMode mode);
+        bool WriteExternal(string path, string content);
 
         bool DeleteFile(string path);
         bool DeleteExternalFile(string path);
