@@ -126,13 +126,13 @@ namespace com.norvevik.comm {
 			mCheckCount--;
 
 			UnityEngine.Debug.LogError("AppConfig.CheckUpdateUrl=======>" +AppConfig.CheckUpdateUrl);
-			HttpUtil.Get(AppConfig.CheckUpdateUrl + "?ts=" + Utils.GetTimestamp() + "&v=" + GetLocalVersion(), delegate(bool ok, string context) {
-				UnityEngine.Debug.Log("CheckUpdateUrl :" + ok + " => " + context);
+			HttpUtil.Get(AppConfig.CheckUpdateUrl + "?ts=" + Utils.GetTimestamp() + "&v=" + GetLocalVersion(), delegate(bool ok, string content) {
+				UnityEngine.Debug.Log("CheckUpdateUrl :" + ok + " => " + content);
 
-				if(ok && !string.IsNullOrEmpty(context)) {
+				if(ok && !string.IsNullOrEmpty(content)) {
 					JsonData remoteVersionJson = null;
 					try{
-							remoteVersionJson = JsonMapper.ToObject(context);	
+							remoteVersionJson = JsonMapper.ToObject(content);	
 					}catch (Exception exx){
 						LogcatError("CheckUpate json error:" + exx.Message);	
 					}
@@ -145,18 +145,16 @@ namespace com.norvevik.comm {
 								string remoteVersion = null;
 								
 								int updateMode = -1;
-								int cancelTime = -1;
+								int cancelMode = -1;
 								bool needUpdate = false;
 
 								remoteVersion = Convert.ToString(remoteVersionJson["version"]);
 
 
-								string tempOutput;
 								JsonData json = remoteVersionJson["updateMode"];
 								if (json.IsString)
 								{
-									tempOutput = Convert.ToString(json);
-									updateMode = Convert.ToInt32(tempOutput);
+									updateMode = Convert.ToInt32(Convert.ToString(json));
 								}
 								else
 								{
@@ -165,18 +163,16 @@ namespace com.norvevik.comm {
 								json = remoteVersionJson["cancelMode"];
 								if (json.IsString)
 								{
-									tempOutput = Convert.ToString(json);
-									cancelTime = Convert.ToInt32(tempOutput);
+									cancelMode = Convert.ToInt32(Convert.ToString(json));
 								}
 								else
 								{
-									cancelTime = (int)json;
+									cancelMode = (int)json;
 								}
 								json = remoteVersionJson["updateFlag"];
 								if (json.IsString)
 								{
-									tempOutput = Convert.ToString(json);
-									needUpdate = Convert.ToBoolean(tempOutput);
+									needUpdate = Convert.ToBoolean(Convert.ToString(json));
 								}
 								else if (json.IsInt)
 								{
@@ -207,7 +203,6 @@ namespace com.norvevik.comm {
 										if(mOnUpdaterListener != null) {
 											bool valid = true;
 											mUpdateMode = UpdateMode.NONE;
-											int configKey = updateMode + cancelTime * 100;
 											switch(updateMode) {
 											case 3:
 												mUpdateMode = UpdateMode.FORCE;
@@ -222,7 +217,7 @@ namespace com.norvevik.comm {
 												valid = false;
 												break;
 											}
-											switch(cancelTime) {
+											switch(cancelMode) {
 											case 1:
 												mCancelModel = CancelModel.DISABLE_GAME;
 												break;
@@ -526,7 +521,6 @@ namespace com.norvevik.comm {
 
 			if(mDiffMD5FilesEnumerator.MoveNext()) {
 				string file = mDiffMD5FilesEnumerator.Current.Key;
-				string keyMD5 = mDiffMD5FilesEnumerator.Current.Value;
 
 				string url = PackageUrl + "/" + file;
 				url = url.Trim();
@@ -561,12 +555,12 @@ namespace com.norvevik.comm {
 			curDownThreadNum = 0;
 			mDiffMD5FilesEnumerator = mDiffMD5Files.GetEnumerator();
 			for(int i = 0; i < maxDownThreadNums; i++) {
-				BetchDownload();
+				BatchDownload();
 			}
 		}
 
 		//开启的多线程同时通过同一个方式下载
-		private void BetchDownload() {
+		private void BatchDownload() {
 			if(stopDownload) {
 				return;
 			}
@@ -616,7 +610,7 @@ namespace com.norvevik.comm {
 						}
 
 						if((!CHECK_DOWNLOAD_MD5) || keyMD5.Equals(md5)) {
-							BetchDownload();
+							BatchDownload();
 						} else {
 							LogcatError("down file md5 unequals : file=>" + file
 							                                + " md5" + keyMD5
