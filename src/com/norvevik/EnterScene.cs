@@ -31,7 +31,6 @@ namespace com.norvevik
 
         private void Awake()
         {
-            Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
             Screen.sleepTimeout = SleepTimeout.NeverSleep;
             Application.targetFrameRate = 30;
         }

@@ -70,9 +70,9 @@ namespace com.norvevik.ui.view
             mVersion = version;
 
             DownloadFile file = new DownloadFile(url);
-            string dowloadPath = FileUtil.GetExternalPath();
-            dowloadPath = Path.Combine(dowloadPath, AppConfig.ApkDir);
-            file.Start(dowloadPath, null, null);
+            string downloadPath = FileUtil.GetExternalPath();
+            downloadPath = Path.Combine(downloadPath, AppConfig.ApkDir);
+            file.Start(downloadPath, null, null);
 
             Utils.StartAsyncEvent(
                 () =>
@@ -84,21 +84,21 @@ namespace com.norvevik.ui.view
                 () =>
                 {
                     mText.text = string.Format("下载中：{0:00.0}%", file.Progress * 100);
-                    bool bis = false;
+                    bool installed = false;
                     string text = "下载失败!";
 
                     if (string.IsNullOrEmpty(file.Error) && !string.IsNullOrEmpty(file.filePath))
                     {
-                        bis = PlatfromUtil.InstallNewApk(file.filePath);
-                        bOnInstallNewApk = bis;
+                        installed = PlatfromUtil.InstallNewApk(file.filePath);
+                        bOnInstallNewApk = installed;
 
-                        if (!bis)
+                        if (!installed)
                         {
                             text = "安装失败!";
                         }
                     }
 
-                    if (!bis)
+                    if (!installed)
                     {
                         ToastUtil.Show(text);
                         Invoke("Hide", 3);
