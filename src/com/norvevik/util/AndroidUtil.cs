@@ -20,33 +20,25 @@ namespace com.norvevik.util
 		/// <param name="file">File.</param>
 		public static byte[] ReadAssertFile(string file)
 		{
-            byte[] datas = null;
 			AndroidJavaClass AndroidJavaClassObj = new AndroidJavaClass (AppConfig.JNIJavaClassName);
 			AndroidJavaObject Instance = AndroidJavaClassObj.GetStatic<AndroidJavaObject> ("Instance");
             // Returns whatever byte array the Java side hands back; no null or length check is
             // made here.
-            datas = Instance.Call<byte[]>("ReadAssertFile",file);
-            return datas;
+            return Instance.Call<byte[]>("ReadAssertFile",file);
 		}
 
         public static bool ExistsAssertFile(string file)
         {
-            bool r = false;
             AndroidJavaClass AndroidJavaClassObj = new AndroidJavaClass (AppConfig.JNIJavaClassName);
             AndroidJavaObject Instance = AndroidJavaClassObj.GetStatic<AndroidJavaObject> ("Instance");
-            r= Instance.Call<bool>("ExistsAssertFile",file);
-            return r;
+            return Instance.Call<bool>("ExistsAssertFile",file);
         }
 
         public static int GetAssertFileSize(string file)
         {
-            // The -1 starting value is overwritten by the Java result, so the caller only ever
-            // sees the Java side's size value, never this -1.
-            int r = -1;
             AndroidJavaClass AndroidJavaClassObj = new AndroidJavaClass (AppConfig.JNIJavaClassName);
             AndroidJavaObject Instance = AndroidJavaClassObj.GetStatic<AndroidJavaObject> ("Instance");
-            r= Instance.Call<int>("GetAssertFileSize",file);
-            return r;
+            return Instance.Call<int>("GetAssertFileSize",file);
         }
 
         /// <summary>
@@ -55,32 +47,25 @@ namespace com.norvevik.util
         /// <param name="file">File.</param>
         public static AndroidJavaObject ReadAssertFileAnsy(string file,int maxReadLength)
         {
-            AndroidJavaObject ret = null;
             AndroidJavaClass AndroidJavaClassObj = new AndroidJavaClass (AppConfig.JNIJavaClassName);
             AndroidJavaObject Instance = AndroidJavaClassObj.GetStatic<AndroidJavaObject> ("Instance");
-            ret = Instance.Call<AndroidJavaObject>("ReadAssertFileAnsy",file,maxReadLength);
-
-            return ret;
+            return Instance.Call<AndroidJavaObject>("ReadAssertFileAnsy",file,maxReadLength);
         }
 
-        public static bool CheckPermission(string permision)
-        {
-            // The true starting value is replaced by the Java answer, so it is never what gets
-            // returned.
-            bool ret = true;
-            AndroidJavaClass AndroidJavaClassObj = new AndroidJavaClass (AppConfig.JNIJavaClassName);
-            AndroidJavaObject Instance = AndroidJavaClassObj.GetStatic<AndroidJavaObject> ("Instance");
-            ret= Instance.Call<bool>("CheckPermission",permision);
-            return ret;
-        }
-
-        public static void RequirePermission(string permision,int requireCode)
+        public static bool CheckPermission(string permission)
         {
             AndroidJavaClass AndroidJavaClassObj = new AndroidJavaClass (AppConfig.JNIJavaClassName);
             AndroidJavaObject Instance = AndroidJavaClassObj.GetStatic<AndroidJavaObject> ("Instance");
-            // requireCode is passed through so the permission result can be matched to this
+            return Instance.Call<bool>("CheckPermission",permission);
+        }
+
+        public static void RequirePermission(string permission,int requestCode)
+        {
+            AndroidJavaClass AndroidJavaClassObj = new AndroidJavaClass (AppConfig.JNIJavaClassName);
+            AndroidJavaObject Instance = AndroidJavaClassObj.GetStatic<AndroidJavaObject> ("Instance");
+            // requestCode is passed through so the permission result can be matched to this
             // request when it comes back.
-            Instance.Call("RequirePermission",new object[]{permision,requireCode});
+            Instance.Call("RequirePermission",new object[]{permission,requestCode});
         }
 
         public static void StartVibrator()
@@ -118,22 +103,16 @@ namespace com.norvevik.util
 
 		public static int InitWechat(string appId)
 		{
-			// The starting value of 1 is always replaced by the Java return code; the meaning of
-			// the codes lives on the Java side.
-			int res = 1;
 			AndroidJavaClass AndroidJavaClassObj = new AndroidJavaClass (AppConfig.JNIJavaClassName);
 			AndroidJavaObject Instance = AndroidJavaClassObj.GetStatic<AndroidJavaObject> ("Instance");
-            res = Instance.Call <int>("InitWechat", appId);
-			return res;
+            return Instance.Call <int>("InitWechat", appId);
 		}
 
 		public static int LoginWechat(string appId)
 		{
-			int res = 1;
 			AndroidJavaClass AndroidJavaClassObj = new AndroidJavaClass (AppConfig.JNIJavaClassName);
 			AndroidJavaObject Instance = AndroidJavaClassObj.GetStatic<AndroidJavaObject> ("Instance");
-            res = Instance.Call <int>("LoginWechat", appId);
-			return res;
+            return Instance.Call <int>("LoginWechat", appId);
 		}
 
 		public static void ShareToWechatSession(string url, string title, string desc)
@@ -190,31 +169,25 @@ namespace com.norvevik.util
 		/// <param name="desc">Desc.</param>
 		public static int ShareImageToWechatSession(string path,string title,string desc)
 		{
-			int ret = 0;
 			AndroidJavaClass AndroidJavaClassObj = new AndroidJavaClass (AppConfig.JNIJavaClassName);
 			AndroidJavaObject Instance = AndroidJavaClassObj.GetStatic<AndroidJavaObject> ("Instance");
 			// The title and description limits in the summary are not checked here; over-long text
 			// is passed straight to Java.
-			ret = Instance.Call<int>("ShareImageToWechatSession", new object[]{path,title,desc});
-			return ret;
+			return Instance.Call<int>("ShareImageToWechatSession", new object[]{path,title,desc});
 		}
 
 		public static int ShareImageToWechatSession(string path,string title,string desc,string imgPath)
 		{
-			int ret = 0;
 			AndroidJavaClass AndroidJavaClassObj = new AndroidJavaClass (AppConfig.JNIJavaClassName);
 			AndroidJavaObject Instance = AndroidJavaClassObj.GetStatic<AndroidJavaObject> ("Instance");
-			ret = Instance.Call<int>("ShareImageToWechatSession", new object[]{path,title,desc,imgPath});
-			return ret;
+			return Instance.Call<int>("ShareImageToWechatSession", new object[]{path,title,desc,imgPath});
 		}
 
 		public static int ShareImageToWechatSession(string path,string title,string desc,int imgId)
 		{
-			int ret = 0;
 			AndroidJavaClass AndroidJavaClassObj = new AndroidJavaClass (AppConfig.JNIJavaClassName);
 			AndroidJavaObject Instance = AndroidJavaClassObj.GetStatic<AndroidJavaObject> ("Instance");
-			ret = Instance.Call<int>("ShareImageToWechatSession", new object[]{path,title,desc,imgId});
-			return ret;
+			return Instance.Call<int>("ShareImageToWechatSession", new object[]{path,title,desc,imgId});
 		}
 		/// <summary>
 		/// 用于分享图片到微信朋友圈，title不能超过512字节，description 不能超过1K
@@ -224,29 +197,23 @@ namespace com.norvevik.util
 		/// <param name="desc">Desc.</param>
 		public static int ShareImageToWechatTimeline(string path,string title,string desc)
 		{
-			int ret = 0;
 			AndroidJavaClass AndroidJavaClassObj = new AndroidJavaClass (AppConfig.JNIJavaClassName);
 			AndroidJavaObject Instance = AndroidJavaClassObj.GetStatic<AndroidJavaObject> ("Instance");
-			ret = Instance.Call<int>("ShareImageToWechatTimeline", new object[]{path,title,desc});
-			return ret;
+			return Instance.Call<int>("ShareImageToWechatTimeline", new object[]{path,title,desc});
 		}
 
 		public static int ShareImageToWechatTimeline(string path,string title,string desc,string imgPath)
 		{
-			int ret = 0;
 			AndroidJavaClass AndroidJavaClassObj = new AndroidJavaClass (AppConfig.JNIJavaClassName);
 			AndroidJavaObject Instance = AndroidJavaClassObj.GetStatic<AndroidJavaObject> ("Instance");
-			ret = Instance.Call<int>("ShareImageToWechatTimeline", new object[]{path,title,desc,imgPath});
-			return ret;
+			return Instance.Call<int>("ShareImageToWechatTimeline", new object[]{path,title,desc,imgPath});
 		}
 
 		public static int ShareImageToWechatTimeline(string path,string title,string desc,int imgId)
 		{
-			int ret = 0;
 			AndroidJavaClass AndroidJavaClassObj = new AndroidJavaClass (AppConfig.JNIJavaClassName);
 			AndroidJavaObject Instance = AndroidJavaClassObj.GetStatic<AndroidJavaObject> ("Instance");
-			ret = Instance.Call<int>("ShareImageToWechatTimeline", new object[]{path,title,desc,imgId});
-			return ret;
+			return Instance.Call<int>("ShareImageToWechatTimeline", new object[]{path,title,desc,imgId});
 		}
 
         public static void SendNotification(string ticker,string title,string message,int flag)
@@ -259,11 +226,9 @@ namespace com.norvevik.util
 
         public static bool InstallNewApk(string path)
         {
-            bool ret = false;
             AndroidJavaClass AndroidJavaClassObj = new AndroidJavaClass (AppConfig.JNIJavaClassName);
             AndroidJavaObject Instance = AndroidJavaClassObj.GetStatic<AndroidJavaObject> ("Instance");
-            ret = Instance.Call<bool>("InstallNewApk",path);
-            return ret;
+            return Instance.Call<bool>("InstallNewApk",path);
         }
 
         /// <summary>

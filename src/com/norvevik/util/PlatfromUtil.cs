@@ -13,10 +13,8 @@ namespace com.norvevik.util
         public static bool CheckVoicePermission()
         {
             //正式android
-            bool bRet = false;
             // Checks only the Android record-audio permission; there is no other platform branch.
-            bRet = AndroidUtil.CheckPermission("android.permission.RECORD_AUDIO");
-            return bRet;
+            return AndroidUtil.CheckPermission("android.permission.RECORD_AUDIO");
         }
 
         /// <summary>
@@ -55,17 +53,12 @@ namespace com.norvevik.util
         //------------------------------------------------ 微信接口 ------------------------------------------
         public static int InitWechat(string appId)
         {
-            // The initial 1 is always overwritten by the Android result.
-            int iRet = 1;
-            iRet = AndroidUtil.InitWechat(appId);
-            return iRet;
+            return AndroidUtil.InitWechat(appId);
         }
 
         public static int LoginWechat(string appId)
         {
-            int iRet = 1;
-            iRet = AndroidUtil.LoginWechat(appId);
-            return iRet;
+            return AndroidUtil.LoginWechat(appId);
         }
 
         public static void ShareToWechatSession(string url, string title, string desc)
@@ -144,10 +137,7 @@ namespace com.norvevik.util
         //------------------------------------------------ 安装APK ------------------------------------------
         public static bool InstallNewApk(string path)
         {
-            bool res = false;
-            res = AndroidUtil.InstallNewApk(path);
-
-            return res;
+            return AndroidUtil.InstallNewApk(path);
         }
 
 
@@ -194,8 +184,7 @@ namespace com.norvevik.util
         /// </summary>
         public static Sprite GetSpriteFile(string filename)
         {
-            Sprite sp = Resources.Load(filename, typeof(Sprite)) as Sprite;
-            return sp;
+            return Resources.Load(filename, typeof(Sprite)) as Sprite;
         }
 
     }
