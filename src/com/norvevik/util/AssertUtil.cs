@@ -76,12 +76,8 @@ namespace com.norvevik.util
         /// </summary>
         public static Sprite GetSprite(string file,bool autoMemory=true)
         {
-            var sp = default(Sprite);
-            // This first lookup is repeated a few lines below; only the second result is used.
-            sp = GetMemorySprite(file);
-
             var isMemory = true;
-            sp = GetMemorySprite(file);
+            var sp = GetMemorySprite(file);
             if (sp!=null) {
                 goto End;
             }
@@ -155,8 +151,7 @@ namespace com.norvevik.util
 
         public static bool ExistsSprite(string name)
         {
-            bool r = false;
-            r = mSpriteList.ContainsKey (name);
+            bool r = mSpriteList.ContainsKey (name);
             if (r) {
                 goto End;
             }
@@ -195,8 +190,7 @@ namespace com.norvevik.util
                 }
                 return;
             }
-            var path = "";
-            path = Path.Combine(FileUtil.GetExtResourcesPath(), "Audio/" + name);
+            var path = Path.Combine(FileUtil.GetExtResourcesPath(), "Audio/" + name);
             path = path.Replace("\\", "/");
 
             // Another load of this name is already running, so this waits for it. Despite its
@@ -205,7 +199,7 @@ namespace com.norvevik.util
             if (mAsyncEventOnce.ContainsKey(name))
             {
                 Debug.Log("======>" + name + " isLoaded ");
-                Utils.AsyncEventComplete onCompelete = () =>
+                Utils.AsyncEventComplete onComplete = () =>
                 {
                     AudioClip sound = mMusicList.ContainsKey(name) ? mMusicList[name] : null;
                     if (callback != null)
@@ -218,7 +212,7 @@ namespace com.norvevik.util
                     return mAsyncEventOnce.ContainsKey(name);
                 };
 
-                Utils.StartAsyncEvent(condition, onCompelete);
+                Utils.StartAsyncEvent(condition, onComplete);
                 return;
             }
             // The name is marked as loading before the request starts. Both completion paths
@@ -266,7 +260,7 @@ namespace com.norvevik.util
                 path = path.Replace("\\", "/");
                 var req = Resources.LoadAsync<AudioClip>(path);
                 // 异步加载音效片段
-                Utils.AsyncEventComplete compelete = () =>
+                Utils.AsyncEventComplete complete = () =>
                 {
                     AudioClip sound = req.asset as AudioClip;
                     if (sound != null)
@@ -286,7 +280,7 @@ namespace com.norvevik.util
                 // The wait continues while the request is not done, so the completion runs once
                 // req.isDone is true.
                 Utils.AsyncEventCondition condition = () => { return !req.isDone; };
-                Utils.StartAsyncEvent(condition, compelete);
+                Utils.StartAsyncEvent(condition, complete);
             }                  
         }
 
@@ -312,11 +306,10 @@ namespace com.norvevik.util
                 callback (mAvatars [name]);
                 return;
             }
-            var path = "";
-            path = Path.Combine(FileUtil.GetExternalPath(), "avatars/" + name);
+            var path = Path.Combine(FileUtil.GetExternalPath(), "avatars/" + name);
             path = path.Replace("\\", "/");
             if (mAsyncEventOnce.ContainsKey(name)) {
-                Utils.AsyncEventComplete onCompelete = () =>
+                Utils.AsyncEventComplete onComplete = () =>
                 {
                     Sprite sp = mAvatars.ContainsKey(name)?mAvatars[name]:null;
                     callback(sp);
@@ -326,7 +319,7 @@ namespace com.norvevik.util
                     return mAsyncEventOnce.ContainsKey(name);
                 };
 
-                Utils.StartAsyncEvent(condition, onCompelete);
+                Utils.StartAsyncEvent(condition, onComplete);
                 return;
             }
             mAsyncEventOnce.Add(name, true);
@@ -407,13 +400,13 @@ namespace com.norvevik.util
                 {
                     // The cache file name is the MD5 of the URL plus the URL's extension, for
                     // example an ".jpg" URL becomes "<md5>.jpg".
-                    var n = Utils.Md5(uri) + Path.GetExtension(uri);
+                    var cacheFileName = Utils.Md5(uri) + Path.GetExtension(uri);
                     cachePath = FileUtil.ToExternalAbsolutePath(cachePath);
                     if (!Directory.Exists(cachePath))
                     {
                         Directory.CreateDirectory(cachePath);
                     }
-                    cachePath = Path.Combine(cachePath, n);
+                    cachePath = Path.Combine(cachePath, cacheFileName);
                     if (FileUtil.ExistsExternal(cachePath))
                     {
                         uri = "file://" + cachePath;
