@@ -28,21 +28,21 @@ namespace com.norvevik.util
         /// </summary>
         void _Init(Transform trf)
         {
-            Transform dN = trf.FindChild("dialog");
-            if (dN == null)
-                dN = DialogNode.FindChild("dialog");
-            if (dN == null && mDialog != null)
-                dN = mDialog.transform;
-            if (dN != null)
+            Transform dialog = trf.FindChild("dialog");
+            if (dialog == null)
+                dialog = DialogNode.FindChild("dialog");
+            if (dialog == null && mDialog != null)
+                dialog = mDialog.transform;
+            if (dialog != null)
             {
-                dN.SetParent(DialogNode);
-                mDialog = dN.GetComponent<Dialog>();
+                dialog.SetParent(DialogNode);
+                mDialog = dialog.GetComponent<Dialog>();
             }
             else
             {
-                var _dialog = GameObject.Instantiate(DialogPrefab) as GameObject;
-                _dialog.transform.SetParent(DialogNode);
-                mDialog = _dialog.GetComponent<Dialog>();
+                var dialogObject = GameObject.Instantiate(DialogPrefab) as GameObject;
+                dialogObject.transform.SetParent(DialogNode);
+                mDialog = dialogObject.GetComponent<Dialog>();
             }
 
             if (mDialog != null)
@@ -83,12 +83,11 @@ namespace com.norvevik.util
         {
             if (mList.Count > 0)
             {
-                var info_ = mList[0];
+                var info = mList[0];
                 mList.RemoveAt(0);
-                var bRet = mDialog.Show(info_);
-                if (!bRet)
+                if (!mDialog.Show(info))
                 {
-                    _AddInfoToList(info_);
+                    _AddInfoToList(info);
                 }
             }
         }

@@ -395,15 +395,15 @@ namespace com.norvevik.util
             if (!Directory.Exists(path)) {
                 return;
             }
-            string[] filePath = Directory.GetFiles(path);
-            foreach (var item in filePath)
+            string[] files = Directory.GetFiles(path);
+            foreach (var file in files)
             {
-                File.Delete(item);
+                File.Delete(file);
             }
-            string[] dirPath = Directory.GetDirectories(path);
-            foreach (var rootpath in dirPath)
+            string[] dirs = Directory.GetDirectories(path);
+            foreach (var dir in dirs)
             {
-                DeleteDir(rootpath);
+                DeleteDir(dir);
             }
             if(bRemove)
                 Directory.Delete(path);

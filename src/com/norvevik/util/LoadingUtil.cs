@@ -68,9 +68,9 @@ namespace com.norvevik.util
         void _Init(Transform trf)
         {
             mLoading = null;
-            Transform temp = mLoadingNode.FindChild("loading");
-            if (temp != null)
-                mLoading = temp.gameObject;
+            Transform loading = mLoadingNode.FindChild("loading");
+            if (loading != null)
+                mLoading = loading.gameObject;
             if (mLoading == null)
                 mLoading = GameObject.Instantiate(LoadingPrefab) as GameObject;
             mLoading.transform.SetParent(mLoadingNode);
@@ -176,10 +176,10 @@ namespace com.norvevik.util
                 Instance._Init(trf);
 
                 Instance.mLogcat = null;
-                Transform _logcat = trf.Find("logcat");
-                if(_logcat != null)
+                Transform logcat = trf.Find("logcat");
+                if(logcat != null)
                 {
-                    Instance.mLogcat = _logcat.GetComponent<Text>();
+                    Instance.mLogcat = logcat.GetComponent<Text>();
                 }
             }
         }
