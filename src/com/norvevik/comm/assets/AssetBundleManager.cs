@@ -16,7 +16,7 @@ namespace com.norvevik.comm.assets {
 		}
 		
 		private string dirPath;
-		private string mainfestPath;
+		private string manifestPath;
 		private static com.norvevik.comm.io.iIO IOImp = null;
 		private static AssetBundleManager _instance;
 		public static AssetBundleManager Instance{
@@ -40,12 +40,12 @@ namespace com.norvevik.comm.assets {
 			dirPath = AppConfig.AssetBundleDir;
 			// The index bundle file has the same name as the folder, so a folder "AB" gives the
 			// path "AB/AB".
-			mainfestPath = dirPath + Path.DirectorySeparatorChar + dirPath;
+			manifestPath = dirPath + Path.DirectorySeparatorChar + dirPath;
 			
 			Available = false;
 			
 			Debug.Log("AssetBundleManager dir path = " + dirPath);
-			Debug.Log("AssetBundleManager mainfestPath path = " + mainfestPath);
+			Debug.Log("AssetBundleManager mainfestPath path = " + manifestPath);
 		}
 		
 		private bool bInited = false;
@@ -61,19 +61,19 @@ namespace com.norvevik.comm.assets {
 			byte[] manifestBytes = null;
 			// External storage is checked before internal, so a copy placed there replaces the
 			// packaged one.
-			if(IOImp.ExistsExternal(mainfestPath)){
-				manifestBytes = IOImp.ReadExternalBytes(mainfestPath);
-			}else if(IOImp.ExistsInternal(mainfestPath)){
-				manifestBytes = IOImp.ReadInternalBytes(mainfestPath);
+			if(IOImp.ExistsExternal(manifestPath)){
+				manifestBytes = IOImp.ReadExternalBytes(manifestPath);
+			}else if(IOImp.ExistsInternal(manifestPath)){
+				manifestBytes = IOImp.ReadInternalBytes(manifestPath);
 			}else {
-				Debug.LogError("Init Asset Manifest file Error!!! -> " + mainfestPath);
+				Debug.LogError("Init Asset Manifest file Error!!! -> " + manifestPath);
 				Available = false;
 				return;
 			}
 			// Available turns true once the file exists, even if its bytes then fail to read.
 			Available = true;
 			if (manifestBytes == null) {
-				Debug.Log ("InitAssetManifest error! con not read manifest file->" + mainfestPath);
+				Debug.Log ("InitAssetManifest error! con not read manifest file->" + manifestPath);
 				return;
 			}
 			
@@ -99,11 +99,11 @@ namespace com.norvevik.comm.assets {
 				// index even when GetAssetFiles marks it UNEXISTS.
 				bundleInfo.Add(bundle, bundler);
 				
-				var bundleName = GetAssetFiles(bundler);
-				if(bundleName!=null && bundleName.Length > 0){
-					bundler.AssetFiles = new Assets[bundleName.Length];
-					for(var i=0; i<bundleName.Length; i++){
-						var name = bundleName[i];
+				var assetFiles = GetAssetFiles(bundler);
+				if(assetFiles!=null && assetFiles.Length > 0){
+					bundler.AssetFiles = new Assets[assetFiles.Length];
+					for(var i=0; i<assetFiles.Length; i++){
+						var name = assetFiles[i];
 						var assets = new Assets();
 						assets.Path = name;
 						assets.Bundler = bundler;
@@ -233,24 +233,23 @@ namespace com.norvevik.comm.assets {
 			}
 			
 			if(bundle != null){
-				bool flag = false;
 				// The scene's own bundle loads first, then each dependency in index order. Loading
 				// stops at the first one that is unknown or fails. Bundles loaded before that keep
 				// their raised counts.
-				flag = LoadOneBundle(bundle);
-				if(flag){
+				bool loaded = LoadOneBundle(bundle);
+				if(loaded){
 					var depends = bundle.Depends;
 					foreach(var depend in depends){
-						flag = bundleInfo.ContainsKey(depend);	
-						if(flag){
-							flag = LoadOneBundle(bundleInfo[depend]);	
+						loaded = bundleInfo.ContainsKey(depend);	
+						if(loaded){
+							loaded = LoadOneBundle(bundleInfo[depend]);	
 						}
-						if(!flag){//有一个ab包不存在，则判定场景非正常，停止加载
+						if(!loaded){//有一个ab包不存在，则判定场景非正常，停止加载
 							break;
 						}
 					}
 				}
-				return flag;
+				return loaded;
 			}
 			
 			Debug.LogError("not find scene of:"+name);
@@ -303,8 +302,7 @@ namespace com.norvevik.comm.assets {
 		}
 		
 		public LoadAnsyOperation LoadAllBundleAnsy(Bundler bundler){
-			BundlerLoadAllAnsyOperation mLoadAllAnsy = new BundlerLoadAllAnsyOperation (this, bundler);
-			return mLoadAllAnsy;
+			return new BundlerLoadAllAnsyOperation (this, bundler);
 		}
 		
 		/// <summary>
@@ -435,7 +433,7 @@ namespace com.norvevik.comm.assets {
 			private string dirPath;
 			private string bundlerName;
 			private float mLastProgress = 0f;
-			private List<string> mLists = new List<string>();
+			private List<string> mDepends = new List<string>();
 			private BundlerLoadOnceAnsyOperation _op;
 			private AssetBundleManager mAssetBundleManager;
 			public BundlerLoadAllAnsyOperation(AssetBundleManager abm, Bundler bundler){
@@ -451,7 +449,7 @@ namespace com.norvevik.comm.assets {
 							_TotalFileSize += bundle.FileSize;
 						}
 					}
-					mLists.AddRange(bundler.Depends);
+					mDepends.AddRange(bundler.Depends);
 				}
 				
 				Start (bundler);
@@ -491,11 +489,11 @@ namespace com.norvevik.comm.assets {
 					_Progress = mLastProgress + _op.Progress * bundler.FileSize / _TotalFileSize;
 					if(!_op.MoveNext()){
 						if(_op.Error==null){
-							if(mLists.Count==0){
+							if(mDepends.Count==0){
 								_IsDown = true;
 							}else{
-								string depend = mLists[0];
-								mLists.RemoveAt(0);
+								string depend = mDepends[0];
+								mDepends.RemoveAt(0);
 								Bundler b = mAssetBundleManager.GetBundler(depend);
 								if(b!=null){
 									Start(b);

@@ -18,7 +18,7 @@ namespace com.norvevik.comm.io
         /// "cfg/a.txt" and "&lt;root&gt;/cfg/a.txt" both become "cfg/a.txt", the name of the file
         /// inside the APK's assets. A path outside the internal root is passed on unchanged.
         /// </summary>
-        private string ToAssertPath(string path)
+        private string ToAssetPath(string path)
         {
             path = ToInternalAbsolutePath(path);
             string root = GetInternalPath().TrimEnd('/') + "/";
@@ -31,12 +31,12 @@ namespace com.norvevik.comm.io
 
         public override bool ExistsInternal(string path)
         {
-            return AndroidUtil.ExistsAssertFile(ToAssertPath(path));
+            return AndroidUtil.ExistsAssertFile(ToAssetPath(path));
         }
 
         public override byte[] ReadInternalBytes(string path)
         {
-            path = ToAssertPath(path);
+            path = ToAssetPath(path);
             if (AndroidUtil.ExistsAssertFile(path))
             {
                 return AndroidUtil.ReadAssertFile(path);
@@ -65,7 +65,7 @@ namespace com.norvevik.comm.io
         /// </summary>
         public override long GetInternalFileSize(string path)
         {
-            path = ToAssertPath(path);
+            path = ToAssetPath(path);
             if (AndroidUtil.ExistsAssertFile(path))
             {
                 return AndroidUtil.GetAssertFileSize(path);
@@ -84,7 +84,7 @@ namespace com.norvevik.comm.io
         public override IIoAsyncOperation ReadInternalAsync(string path)
         {
             AndroidIoAsyncOperation op = new AndroidIoAsyncOperation();
-            path = ToAssertPath(path);
+            path = ToAssetPath(path);
             try
             {
                 byte[] data = AndroidUtil.ExistsAssertFile(path) ? AndroidUtil.ReadAssertFile(path) : null;

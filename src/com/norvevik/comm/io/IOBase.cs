@@ -708,19 +708,19 @@ namespace com.norvevik.comm.io
                 {
                     _EndPos = _TotalLen;
                 }
-                _Stream.BeginRead(_Data, (int)_StartPos, (int)(_EndPos - _StartPos), OnReaded, null);
+                _Stream.BeginRead(_Data, (int)_StartPos, (int)(_EndPos - _StartPos), OnReadCompleted, null);
             }
 
             /// <summary>
             /// BeginRead may call this on a thread other than the caller's. IsDown, Progress and
             /// Error can therefore change between two polls.
             /// </summary>
-            private void OnReaded(System.IAsyncResult ret)
+            private void OnReadCompleted(System.IAsyncResult result)
             {
                 int readLen = -1;
                 try
                 {
-                    readLen = _Stream.EndRead(ret);
+                    readLen = _Stream.EndRead(result);
                     if (readLen < 0) //读取结束
                     {
                         _IsDown = true;
@@ -865,8 +865,7 @@ namespace com.norvevik.comm.io
             path = path.Substring(GetInternalPath().Length + 1);//去掉前面的斜杠
             path = Path.Combine("assets", path);
             path = path.Replace("\\", "/");
-            IOSIoAsyncOperation op = new IOSIoAsyncOperation(path);
-            return op;
+            return new IOSIoAsyncOperation(path);
         }
 
         #endregion 异步读取
