@@ -52,9 +52,9 @@ namespace com.norvevik.comm.net
             {
                 FileStream fs = null;
                 //下载的文件大小
-                long curLenth;
+                long curLength;
                 //文件总大小
-                long totalLenth;
+                long totalLength;
                 try
                 {
                     if (!Directory.Exists(_fileDirectory))
@@ -69,9 +69,9 @@ namespace com.norvevik.comm.net
                     // given, the text after the URL's last '/' is used.
                     filePath = _fileDirectory + "/" + _file + suffix;
                     fs = new FileStream(filePath, FileMode.OpenOrCreate, FileAccess.Write);
-                    curLenth = fs.Length;
-                    totalLenth = fileSize == -1 ? GetLength(m_url) : fileSize;
-                    if (totalLenth < 0)
+                    curLength = fs.Length;
+                    totalLength = fileSize == -1 ? GetLength(m_url) : fileSize;
+                    if (totalLength < 0)
                     {
                         throw new WebException("No Content-Length for " + m_url);
                     }
@@ -90,7 +90,7 @@ namespace com.norvevik.comm.net
                     return;
                 }
                 // A file already as long as the total counts as complete, and no request is made.
-                if (curLenth < totalLenth)
+                if (curLength < totalLength)
                 {
                     HttpWebRequest req = (HttpWebRequest)WebRequest.Create(m_url);
                     //使用代理
@@ -102,7 +102,7 @@ namespace com.norvevik.comm.net
                     // Asks only for the bytes after those already saved, and they are written from
                     // that offset. A server that ignores the range sends the whole file, which is
                     // written from the start.
-                    req.AddRange(curLenth);
+                    req.AddRange(curLength);
                     // Timeout in milliseconds, about 16.7 minutes.
                     req.Timeout = 1000000;
 
@@ -112,18 +112,18 @@ namespace com.norvevik.comm.net
                         rsp = (HttpWebResponse)req.GetResponse();
                         if (rsp.StatusCode != HttpStatusCode.PartialContent)
                         {
-                            curLenth = 0;
+                            curLength = 0;
                             fs.SetLength(0);
                         }
-                        fs.Seek(curLenth, SeekOrigin.Begin);
+                        fs.Seek(curLength, SeekOrigin.Begin);
                         Stream strm = rsp.GetResponseStream();
 
                         //块下载
                         byte[] bytes = new byte[1024 * 32];
-                        int dowmloadIndex = strm.Read(bytes, 0, bytes.Length);
+                        int readLen = strm.Read(bytes, 0, bytes.Length);
                         // Close is checked between 32 KiB chunks. A stopped download keeps its
                         // partial file, so a later start can resume it.
-                        while (dowmloadIndex > 0)
+                        while (readLen > 0)
                         {
                             //文件没有关闭下载继续
                             if (isStop)
@@ -131,16 +131,16 @@ namespace com.norvevik.comm.net
                                 break;
                             }
                             //将内容再写入本地文件中
-                            fs.Write(bytes, 0, dowmloadIndex);
-                            curLenth += dowmloadIndex;
+                            fs.Write(bytes, 0, readLen);
+                            curLength += readLen;
                             // For example, 3 MiB saved of 12 MiB gives 0.25.
-                            Progress = (float)curLenth / totalLenth;
+                            Progress = (float)curLength / totalLength;
                             //写入到文件
                             fs.Flush();
                             //直到读完
-                            dowmloadIndex = strm.Read(bytes, 0, bytes.Length);
+                            readLen = strm.Read(bytes, 0, bytes.Length);
                         }
-                        Progress = (float)curLenth / totalLenth;
+                        Progress = (float)curLength / totalLength;
                         strm.Close();
                         strm.Dispose();
                         fs.Close();
@@ -170,7 +170,7 @@ namespace com.norvevik.comm.net
                 }
                 else
                 {
-                    Progress = (float)curLenth / totalLenth;
+                    Progress = (float)curLength / totalLength;
                     fs.Close();
                     fs.Dispose();
                 }

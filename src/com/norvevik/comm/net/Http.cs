@@ -83,9 +83,9 @@ namespace com.norvevik.comm.net
             return this;
         }
 
-        public HttpResponse SetContentType(string content)
+        public HttpResponse SetContentType(string contentType)
         {
-            mContentType = content;
+            mContentType = contentType;
             return this;
         }
 
@@ -171,12 +171,12 @@ namespace com.norvevik.comm.net
                             {
                                 using (System.IO.Stream stream = response.GetResponseStream())
                                 {
-                                    using (System.IO.BinaryReader sr = new System.IO.BinaryReader(stream, System.Text.Encoding.GetEncoding("utf-8")))
+                                    using (System.IO.BinaryReader br = new System.IO.BinaryReader(stream, System.Text.Encoding.GetEncoding("utf-8")))
                                     {
                                         while (dataLength < 0 || cursor < dataLength)
                                         {
                                             long mayReadLen = dataLength < 0 || (dataLength - cursor) > MAX_READ_LENGTH ? MAX_READ_LENGTH : (dataLength - cursor);
-                                            byte[] buffer = sr.ReadBytes((int)mayReadLen);
+                                            byte[] buffer = br.ReadBytes((int)mayReadLen);
                                             if (buffer == null || buffer.Length == 0)
                                             {
                                                 if (dataLength < 0)

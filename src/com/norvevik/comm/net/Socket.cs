@@ -235,8 +235,7 @@ namespace com.norvevik.comm.net
         #region static api
         public static SocketClient Create()
         {
-            SocketClient sc = new SocketClient();
-            return sc;
+            return new SocketClient();
         }
 
         public static SocketClient Create(string host, int port)
@@ -260,7 +259,7 @@ namespace com.norvevik.comm.net
                 sc.socketEventSeter.AddSocketEvent(sc, SocketEventType.OnConnected);
 
                 sc.outStream = tc.GetStream();
-                tc.GetStream().BeginRead(sc.buffer, 0, MAX_READ, sc.StartRead, null);
+                tc.GetStream().BeginRead(sc.buffer, 0, MAX_READ, sc.OnRead, null);
             }
             return sc;
         }
@@ -330,7 +329,7 @@ namespace com.norvevik.comm.net
                 socketEventSeter.AddSocketEvent(this, SocketEventType.OnConnected);
 
                 outStream = tcp.GetStream();
-                tcp.GetStream().BeginRead(buffer, 0, MAX_READ, StartRead, null);
+                tcp.GetStream().BeginRead(buffer, 0, MAX_READ, OnRead, null);
             }
             catch (Exception e)
             {
@@ -339,7 +338,7 @@ namespace com.norvevik.comm.net
             }
         }
 
-        private void OnDisconnectd(string msg)
+        private void OnDisconnected(string msg)
         {
             UnityEngine.Debug.LogError("OnDisconnectd:" + msg);
             IsConnected = false;
@@ -347,34 +346,34 @@ namespace com.norvevik.comm.net
             Close();
         }
 
-        void StartRead(IAsyncResult ret)
+        void OnRead(IAsyncResult ret)
         {
             try
             {
-                int x = 0;
+                int readLen = 0;
                 if (tcp != null && tcp.Connected)
                 {
                     lock (tcp.GetStream())
                     {
-                        x = tcp.GetStream().EndRead(ret);
+                        readLen = tcp.GetStream().EndRead(ret);
                     }
-                    if (x < 1)
+                    if (readLen < 1)
                     {
-                        OnDisconnectd("tcp read length < 1");
+                        OnDisconnected("tcp read length < 1");
                         return;
                     }
-                    OnReceive(buffer, x);
+                    OnReceive(buffer, readLen);
 
                     lock (tcp.GetStream())
                     {
-                        System.Array.Clear(buffer, 0, x);
-                        tcp.GetStream().BeginRead(buffer, 0, MAX_READ, StartRead, null);
+                        System.Array.Clear(buffer, 0, readLen);
+                        tcp.GetStream().BeginRead(buffer, 0, MAX_READ, OnRead, null);
                     }
                 }
             }
             catch (Exception e)
             {
-                OnDisconnectd("tcp read exceptioned:" + e.Message);
+                OnDisconnected("tcp read exceptioned:" + e.Message);
             }
         }
 
@@ -382,10 +381,10 @@ namespace com.norvevik.comm.net
         {
             try
             {
-                var se = unpack.UnackData(data, len);
-                if (se != null)
+                var events = unpack.UnackData(data, len);
+                if (events != null)
                 {
-                    foreach (var evt in se)
+                    foreach (var evt in events)
                     {
                         socketEventSeter.AddSocketEvent(this, SocketEventType.OnReceived, null, evt);
                     }
@@ -467,7 +466,7 @@ namespace com.norvevik.comm.net
             }
             catch (Exception e)
             {
-                OnDisconnectd("tcp send exceptioned:" + e.Message);
+                OnDisconnected("tcp send exceptioned:" + e.Message);
             }
         }
 
@@ -516,7 +515,7 @@ namespace com.norvevik.comm.net
             try
             {
                 TcpClient tc = server.EndAcceptTcpClient(ret);
-                var sc = SocketClient.Create(tc,this);
+                SocketClient.Create(tc,this);
                 server.BeginAcceptTcpClient(OnAccepted, null);
             }
             catch (Exception e)
