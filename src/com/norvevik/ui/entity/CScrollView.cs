@@ -28,16 +28,16 @@ namespace com.norvevik.ui.entity
         public Scrollbar horizontalScrollBar;
         public Scrollbar verticalScrollBar;
 
-        private Vector2 mPointerDrawLocalCursor = new Vector2();
+        private Vector2 mPointerDragLocalCursor = new Vector2();
         private Vector2 mVelocity = new Vector2();
         /// <summary>
         /// Per-axis coast duration in seconds. Zero means that axis does not coast.
         /// </summary>
-        private Vector2 mFlipTime = new Vector2();
+        private Vector2 mFlickTime = new Vector2();
         /// <summary>
         /// Absolute target position for coasting or ScrollToAnchoredPosition, not an offset.
         /// </summary>
-        private Vector2 mFlipDistance = new Vector2();
+        private Vector2 mFlickTarget = new Vector2();
         private bool mIsMoveEnded = true;
         /// <summary>
         /// Spring-back time in seconds, used whenever an axis was left outside its limits.
@@ -58,7 +58,7 @@ namespace com.norvevik.ui.entity
         // 超出状态  1:正超出   0:未超出   -1:负超出
         private int mOutsideVerticalState = 0;
 
-        private bool mOnDrawing = false;
+        private bool mOnDragging = false;
 
         private float mSmoothHorizontal;
         private float mSmoothVertical;
@@ -66,7 +66,7 @@ namespace com.norvevik.ui.entity
         /// <summary>
         /// Holds the Time.time of the previous drag event, used to turn each step into a velocity.
         /// </summary>
-        private float mDragDeltaTime = 0;
+        private float mLastDragTime = 0;
 
         /// <summary>
         /// Set just before this class writes a scrollbar value, so the listener ignores that echo
@@ -278,11 +278,11 @@ namespace com.norvevik.ui.entity
 
             if (!gameObject.activeSelf) return;
 
-            RectTransformUtility.ScreenPointToLocalPointInRectangle(viewport, eventData.position, eventData.pressEventCamera, out mPointerDrawLocalCursor);
+            RectTransformUtility.ScreenPointToLocalPointInRectangle(viewport, eventData.position, eventData.pressEventCamera, out mPointerDragLocalCursor);
             mVelocity = Vector2.zero;
 
-            mDragDeltaTime = Time.time;
-            mOnDrawing = true;
+            mLastDragTime = Time.time;
+            mOnDragging = true;
         }
 
         public virtual void OnDrag(PointerEventData eventData)
@@ -293,29 +293,29 @@ namespace com.norvevik.ui.entity
             if (!gameObject.activeSelf)
                 return;
 
-            if (!mOnDrawing)
+            if (!mOnDragging)
                 return;
 
             // Skips events in the same frame as the previous one, where the elapsed time would be
             // zero.
-            if ((Time.time - mDragDeltaTime) == 0)
+            if ((Time.time - mLastDragTime) == 0)
                 return;
 
-            Vector2 mPointerCurLocalCursor;
+            Vector2 pointerCurLocalCursor;
 
             // If the pointer cannot be mapped onto the viewport, the drag is abandoned. OnEndDrag
             // then returns early, so there is no coasting or spring-back.
-            if (!RectTransformUtility.ScreenPointToLocalPointInRectangle(viewport, eventData.position, eventData.pressEventCamera, out mPointerCurLocalCursor))
+            if (!RectTransformUtility.ScreenPointToLocalPointInRectangle(viewport, eventData.position, eventData.pressEventCamera, out pointerCurLocalCursor))
             {
-                mOnDrawing = false;
+                mOnDragging = false;
                 return;
             }
 
-            Vector2 dragDistance = mPointerCurLocalCursor - mPointerDrawLocalCursor;
+            Vector2 dragDistance = pointerCurLocalCursor - mPointerDragLocalCursor;
 
             // 获取速度
-            mVelocity = dragDistance / (Time.time - mDragDeltaTime);
-            mDragDeltaTime = Time.time;
+            mVelocity = dragDistance / (Time.time - mLastDragTime);
+            mLastDragTime = Time.time;
 
             if (!horizontal)
                 dragDistance.x = 0;
@@ -323,7 +323,7 @@ namespace com.norvevik.ui.entity
                 dragDistance.y = 0;
 
             // 首先保存最后一次的坐标值
-            mPointerDrawLocalCursor = mPointerCurLocalCursor;
+            mPointerDragLocalCursor = pointerCurLocalCursor;
 
             // 横向
             if (horizontal)
@@ -439,66 +439,66 @@ namespace com.norvevik.ui.entity
             if (!gameObject.activeSelf)
                 return;
 
-            if (!mOnDrawing)
+            if (!mOnDragging)
                 return;
 
             // 赋值给intertia(滑行)
-            mFlipTime = new Vector2(Mathf.Abs(eventData.delta.x), Mathf.Abs(eventData.delta.y));
+            mFlickTime = new Vector2(Mathf.Abs(eventData.delta.x), Mathf.Abs(eventData.delta.y));
 
-            mOnDrawing = false;
+            mOnDragging = false;
 
-            if (horizontal && mFlipTime.x > 10)
+            if (horizontal && mFlickTime.x > 10)
             {
                 // Only moves over 10 pixels coast, for a duration of delta / 100 seconds. Example:
                 // 30 pixels coasts for 0.3 s.
-                mFlipTime.x = mFlipTime.x / 100;
+                mFlickTime.x = mFlickTime.x / 100;
             }
             else
             {
-                mFlipTime.x = 0;
+                mFlickTime.x = 0;
             }
-            if (vertical && mFlipTime.y > 10)
+            if (vertical && mFlickTime.y > 10)
             {
-                mFlipTime.y = mFlipTime.y / 100;
+                mFlickTime.y = mFlickTime.y / 100;
             }
             else
             {
-                mFlipTime.y = 0;
+                mFlickTime.y = 0;
             }
             // Also runs when an edge is overscrolled without a flick, so LateUpdate still springs
             // back.
-            if (mFlipTime.x > 0 || mFlipTime.y > 0 || mOutsideHorizontalState != 0 || mOutsideVerticalState != 0)
+            if (mFlickTime.x > 0 || mFlickTime.y > 0 || mOutsideHorizontalState != 0 || mOutsideVerticalState != 0)
             {
                 // 创建滚动距离
-                mFlipDistance = new Vector2(mVelocity.x * mFlipTime.x, mVelocity.y * mFlipTime.y);
-                mFlipDistance.x += content.anchoredPosition.x;
-                mFlipDistance.y += content.anchoredPosition.y;
+                mFlickTarget = new Vector2(mVelocity.x * mFlickTime.x, mVelocity.y * mFlickTime.y);
+                mFlickTarget.x += content.anchoredPosition.x;
+                mFlickTarget.y += content.anchoredPosition.y;
 
                 if (horizontal)
                 {
                     // 已经超出左边边界
-                    if (mFlipDistance.x < mLimitRect.x)
+                    if (mFlickTarget.x < mLimitRect.x)
                     {
-                        mFlipDistance.x = mLimitRect.x;
+                        mFlickTarget.x = mLimitRect.x;
                     }
                     // 已经超出右边边界
-                    else if (mFlipDistance.x > (mLimitRect.x + mLimitRect.width))
+                    else if (mFlickTarget.x > (mLimitRect.x + mLimitRect.width))
                     {
-                        mFlipDistance.x = mLimitRect.x + mLimitRect.width;
+                        mFlickTarget.x = mLimitRect.x + mLimitRect.width;
                     }
                 }
 
                 if (vertical)
                 {
                     // 已经超出下边界
-                    if (mFlipDistance.y < mLimitRect.y)
+                    if (mFlickTarget.y < mLimitRect.y)
                     {
-                        mFlipDistance.y = mLimitRect.y;
+                        mFlickTarget.y = mLimitRect.y;
                     }
                     // 已经超出上边界
-                    else if (mFlipDistance.y > (mLimitRect.y + mLimitRect.height))
+                    else if (mFlickTarget.y > (mLimitRect.y + mLimitRect.height))
                     {
-                        mFlipDistance.y = mLimitRect.y + mLimitRect.height;
+                        mFlickTarget.y = mLimitRect.y + mLimitRect.height;
                     }
                 }
 
@@ -518,7 +518,7 @@ namespace com.norvevik.ui.entity
         protected virtual void LateUpdate() {
             // Runs only after release, and stops once every enabled axis is within 0.001 of its
             // target.
-            if (!mOnDrawing && !mIsMoveEnded) {
+            if (!mOnDragging && !mIsMoveEnded) {
                 Vector2 contentPos = content.anchoredPosition;
 
                 bool isMoveEnd = true;
@@ -536,8 +536,8 @@ namespace com.norvevik.ui.entity
                         deltaValue = mLimitRect.x + mLimitRect.width - contentPos.x;
                     }
                     else {
-                        contentPos.x = Mathf.SmoothDamp(content.anchoredPosition.x, mFlipDistance.x, ref mSmoothHorizontal, mFlipTime.x);
-                        deltaValue = mFlipDistance.x - contentPos.x;
+                        contentPos.x = Mathf.SmoothDamp(content.anchoredPosition.x, mFlickTarget.x, ref mSmoothHorizontal, mFlickTime.x);
+                        deltaValue = mFlickTarget.x - contentPos.x;
                     }
 
                     // The horizontal remainder is tested here, before the vertical branch reuses
@@ -557,8 +557,8 @@ namespace com.norvevik.ui.entity
                         deltaValue = mLimitRect.y + mLimitRect.height - contentPos.y;
                     }
                     else {
-                        contentPos.y = Mathf.SmoothDamp(content.anchoredPosition.y, mFlipDistance.y, ref mSmoothVertical, mFlipTime.y);
-                        deltaValue = mFlipDistance.y - contentPos.y;
+                        contentPos.y = Mathf.SmoothDamp(content.anchoredPosition.y, mFlickTarget.y, ref mSmoothVertical, mFlickTime.y);
+                        deltaValue = mFlickTarget.y - contentPos.y;
                     }
 
                     if (deltaValue > 0.001f || deltaValue < -0.001f) {
@@ -598,18 +598,18 @@ namespace com.norvevik.ui.entity
             if (mLimitRect.width == 0 && mLimitRect.height == 0)
                 return;
 
-            if (!mOnDrawing)
+            if (!mOnDragging)
             {
                 mIsMoveEnded = false;
 
                 // 创建滚动距离
-                mFlipTime = new Vector2(time, time);
+                mFlickTime = new Vector2(time, time);
 
                 if (!horizontal)
                 {
                     // A disabled axis is pinned to the limit origin with zero coast time.
                     pos.x = mLimitRect.x;
-                    mFlipTime.x = 0;
+                    mFlickTime.x = 0;
                 }
                 else if(pos.x < mLimitRect.x)
                 {
@@ -623,7 +623,7 @@ namespace com.norvevik.ui.entity
                 if (!vertical)
                 {
                     pos.y = mLimitRect.y;
-                    mFlipTime.y = 0;
+                    mFlickTime.y = 0;
                 }
                 else if (pos.y < mLimitRect.y)
                 {
@@ -635,7 +635,7 @@ namespace com.norvevik.ui.entity
                 }
 
                 // LateUpdate performs the move, because mIsMoveEnded was cleared above.
-                mFlipDistance = pos;
+                mFlickTarget = pos;
                 // The target lies inside the limits, so an earlier drag's overscroll no longer applies.
                 mOutsideHorizontalState = 0;
                 mOutsideVerticalState = 0;
