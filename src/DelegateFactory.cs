@@ -517,7 +517,7 @@
             func.PCall();
             // CheckNumber yields a double, and narrowing to float rounds to the nearest float. For
             // example, a Lua value of 16777217 comes back as 16777216.
-            float ret = (float)(System.Double)func.CheckNumber();
+            float ret = (float)func.CheckNumber();
             func.EndPCall();
             return ret;
         }
@@ -529,7 +529,7 @@
             func.Push(self);
             func.PCall();
             // Same narrowing as Call: the double result is rounded to the nearest float.
-            float ret = (float)(System.Double)func.CheckNumber();
+            float ret = (float)func.CheckNumber();
             func.EndPCall();
             return ret;
         }
@@ -908,7 +908,7 @@
             func.BeginPCall();
             func.PCall();
             // The result is read with CheckLong, not CheckNumber as the int and uint getters do.
-            System.Int64 ret = (System.Int64)func.CheckLong();
+            System.Int64 ret = func.CheckLong();
             func.EndPCall();
             return ret;
         }
@@ -919,7 +919,7 @@
             func.BeginPCall();
             func.Push(self);
             func.PCall();
-            System.Int64 ret = (System.Int64)func.CheckLong();
+            System.Int64 ret = func.CheckLong();
             func.EndPCall();
             return ret;
         }
@@ -1035,7 +1035,7 @@
             func.BeginPCall();
             func.PCall();
             // The result is read with CheckULong.
-            System.UInt64 ret = (System.UInt64)func.CheckULong();
+            System.UInt64 ret = func.CheckULong();
             func.EndPCall();
             return ret;
         }
@@ -1046,7 +1046,7 @@
             func.BeginPCall();
             func.Push(self);
             func.PCall();
-            System.UInt64 ret = (System.UInt64)func.CheckULong();
+            System.UInt64 ret = func.CheckULong();
             func.EndPCall();
             return ret;
         }
