@@ -35,12 +35,11 @@ namespace com.norvevik.comm {
 
 		private bool CHECK_DOWNLOAD_MD5 = true;
 
-		private string TEMPSUFFIX = ".tmp";
+		private string TEMPSUFFIX = AppConfig.DOWNLOADTEMPSUFFIX;
 		private int mCheckCount = 2;
 		public Updater(OnUpdaterListener listener)
 		{
 			mOnUpdaterListener = listener;
-			TEMPSUFFIX = AppConfig.DOWNLOADTEMPSUFFIX;
 
 		}
 		public static bool stopDownload = false;
